@@ -1,0 +1,77 @@
+using System.Linq;
+using UnityEngine;
+using API;
+using Cysharp.Threading.Tasks;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using RTLTMPro;
+using TMPro;
+
+public class EasterEgg : MonoBehaviour
+{
+    private static InventoryItemType currentReward = InventoryItemType.none;
+    private static int currentActionIndex = 0;
+
+    public static void ShowEasterEggDialog(int iParam, int actionIndex) {
+        var o = GameObject.Find("Canvas/Bottom Bar").transform.parent.gameObject.GetChild("EasterEgg");
+        o.GetChild("ButtonDouble").GetComponent<Button>().interactable = AdsManager.CanSeeAds();
+        o.GetChild("ButtonDouble/Text").GetComponent<RTLTextMeshPro>().text = "دریافت 2 جایزه\r\n<size=80%>با دیدن ویدیو " + AdsManager.TimeToAds() + "</size>";
+
+        o.SetActive(true);
+        var allObjs = SceneManager.GetActiveScene().GetRootGameObjects();
+        allObjs.FirstOrDefault(x => x.name == "Particles").SetActive(true);
+
+        currentActionIndex = actionIndex;
+        currentReward = (InventoryItemType)(short)iParam;
+    }
+
+    public async void GetRewardClicked() {
+        GameManager.Instance.ShowLoading();
+        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, false, "");
+        Debug.Log("Success: " + res.Success);
+        await GameManager.Instance.ReloadUserData();
+        GameManager.Instance.HideLoading();
+
+        await UniTask.NextFrame();
+
+        this.gameObject.GetChild("Reward").GetComponent<Image>().sprite = GameManager.Shopping.GetSprite(currentReward);
+        this.gameObject.GetChild("Reward/Text").GetComponent<RTLTextMeshPro>().text =
+            this.gameObject.GetChild("Reward/Text/Inner").GetComponent<RTLTextMeshPro>().text = GameManager.Shopping.GetItemTitle(currentReward);
+        this.gameObject.GetChild("Reward/Double").SetActive(false);
+        this.GetComponent<Animator>().Play("CrackEgg");
+    }
+
+    public async void PlayVideoClicked() {
+        if (!AdsManager.CanSeeAds()) {
+            Debug.LogWarning("Cannot see ads");
+            GameManager.Instance.ShowToast("متاسفانه ویدیو برای نمایش وجود ندارد!");
+            return;
+        }
+        var r = await AdsManager.PlayRewarded("YOUR_REWARDED_ZONE_ID");
+        if (!r.Item1) {
+            return;
+        }
+        GameManager.Instance.ShowLoading();
+        await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.Item2);
+        await GameManager.Instance.ReloadUserData();
+        GameManager.Instance.HideLoading();
+
+        await UniTask.NextFrame();
+
+        this.gameObject.GetChild("Reward").GetComponent<Image>().sprite = GameManager.Shopping.GetSprite(currentReward);
+        this.gameObject.GetChild("Reward/Text").GetComponent<RTLTextMeshPro>().text =
+            this.gameObject.GetChild("Reward/Text/Inner").GetComponent<RTLTextMeshPro>().text = GameManager.Shopping.GetItemTitle(currentReward);
+        this.gameObject.GetChild("Reward/Double").SetActive(true);
+        this.GetComponent<Animator>().Play("CrackEgg");
+    }
+
+    private float dt = 0f;
+    private void FixedUpdate() {
+        dt += Time.fixedDeltaTime;
+        if (dt < 1.0f) {
+            return;
+        }
+        this.gameObject.GetChild("ButtonDouble").GetComponent<Button>().interactable = AdsManager.CanSeeAds();
+        this.gameObject.GetChild("ButtonDouble/Text").GetComponent<RTLTextMeshPro>().text = "دریافت 2 جایزه\r\n<size=80%>با دیدن ویدیو " + AdsManager.TimeToAds() + "</size>";
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScrollFix : MonoBehaviour
+{
+    void Start()
+    {
+    }
+}

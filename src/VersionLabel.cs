@@ -1,0 +1,19 @@
+using UnityEngine;
+using TMPro;
+
+public class VersionLabel : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        TMP_Text label = this.gameObject.GetComponent<TMP_Text>();
+        label.text = "نسخه " + 1.ToString() +" رویش";
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
