@@ -103,13 +103,13 @@ public class ALDialog : MonoBehaviour
 	{
 		// Unity defers Destroy to the end of the frame, so _result is still set after Close.
 		Close();
-		_result = DialogResult.PrimaryAction;
+		_result = DialogResult.Primary_Action;
 	}
 
 	private void secondaryButtonClicked()
 	{
 		Close();
-		_result = DialogResult.SecondaryAction;
+		_result = DialogResult.Seconday_Action;
 	}
 
 	public void Close()

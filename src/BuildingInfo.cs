@@ -1,9 +1,7 @@
-using ExtensionsNamespace;
 using RTLTMPro;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static API.Client;
 
 public static class BuildingInfo
 {

@@ -92,7 +92,7 @@ public static class GameData
         }
     }
 
-    public static short GetTestGroup(short testId)
+    public static short GetTestGroup(short testId = 1)
     {
         for (int i = 0; i < TestSamples.Length; i++)
             if (TestSamples[i].TestId == testId)
@@ -115,4 +115,9 @@ public static class GameData
                 (byte)(Math.Floor(c.a * 255))
             });
     }
+}
+
+public static class EnmFormGroup
+{
+    public const short Male = 0;
 }

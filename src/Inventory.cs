@@ -2,7 +2,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using RTLTMPro;
-using UnityEngine.SocialPlatforms;
 
 public class Inventory : MonoBehaviour
 {

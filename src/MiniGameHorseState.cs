@@ -16,4 +16,5 @@ public enum MiniGameHorseState{
     CountingDown = 12,
     Running = 13,
     Finishing = 14,
+    Checkpoint = 15,
 }

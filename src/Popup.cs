@@ -69,9 +69,9 @@ public class Popup : MonoBehaviour
 
         GameManager.Instance.ShowLoading();
 
-        var response = await API.Game.Do_Server_Event_Action(worldID: GameData.Current_World_ID, 
-                                                             actionIndex: notification.ActionIndex, 
-                                                             optionNo: optionNo);
+        var response = await API.Game.Do_Server_Event_Action(worldId: GameData.Current_World_ID, 
+                                                             index: notification.ActionIndex, 
+                                                             option: optionNo);
 
         GameManager.Instance.HideLoading();
 

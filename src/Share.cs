@@ -40,4 +40,9 @@ public class Share : MonoBehaviour
         yield return new WaitUntil(() => isFocus);
         isProcessing = false;
     }
+
+    void OnApplicationFocus(bool focus)
+    {
+        isFocus = focus;
+    }
 }

@@ -1,5 +1,4 @@
 using API;
-using Assets.Scripts.Services;
 using Cysharp.Threading.Tasks;
 using GameAnalyticsSDK;
 using RTLTMPro;

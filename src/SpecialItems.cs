@@ -273,3 +273,8 @@ public class SpecialItems : MonoBehaviour
     }
 
 }
+
+public static class SpecialItemTypes
+{
+    public const int MagicStick = (int)SpecialItems.DialogType.Money;
+}

@@ -1,7 +1,6 @@
 using RTLTMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 using System;
 using Newtonsoft.Json;
 

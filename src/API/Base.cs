@@ -49,10 +49,10 @@ namespace API
 
 		private const double MIN_TOKEN_EXPIRE_TIME_IN_MINUTES = 5;
 		
-		public static async UniTask<API_Response<Tout>> Send_Request<Tin, Tout>(string url, Tin payload, bool auth = true, bool renew = false) {
+		public static async UniTask<API_Response<Tout>> Send_Request<Tin, Tout>(string command, Tin payload, bool isAPI = true, bool skip_changed = false) {
 			
 			//We need to refresh our token
-			if(auth && !renew && !await Check_For_Renew()) {
+			if(isAPI && !skip_changed && !await Check_For_Renew()) {
 				return new API_Response<Tout>() {
 					Response = default(Tout),
 					Status_Code = 408,
@@ -60,7 +60,7 @@ namespace API
 				};
 			}
 
-			(int status_code, byte[] content) = await Send_Request_With_Retry<Tin>(url, payload, auth);
+			(int status_code, byte[] content) = await Send_Request_With_Retry<Tin>(command, payload, isAPI);
 
 			bool success = status_code >= 200 && status_code < 300;
 			Tout val = default(Tout);
@@ -86,10 +86,10 @@ namespace API
 			};
 		}
 		
-		public static async UniTask<API_Response<Tout>> Send_Request<Tout>(string url, bool auth = true)
+		public static async UniTask<API_Response<Tout>> Send_Request<Tout>(string command, bool isAPI = true)
 		{
             //We need to refresh our token
-			if(auth && !await Check_For_Renew()) {
+			if(isAPI && !await Check_For_Renew()) {
 				return new API_Response<Tout>() {
 					Response = default(Tout),
 					Status_Code = 408,
@@ -97,7 +97,7 @@ namespace API
 				};
 			}
 
-			(int status_code, byte[] content) = await Send_Request_With_Retry<int?>(url, null, auth);
+			(int status_code, byte[] content) = await Send_Request_With_Retry<int?>(command, null, isAPI);
 
 			bool success = status_code >= 200 && status_code < 300;
 			Tout val = default(Tout);
@@ -139,8 +139,8 @@ namespace API
 			return true;
 		}
 
-		public static async UniTask<API_Response> Send_Request<Tin>(string url, Tin payload, bool auth = true) {
-			if(auth) {
+		public static async UniTask<API_Response> Send_Request<Tin>(string command, Tin payload, bool isAPI = true) {
+			if(isAPI) {
 				if(!await Check_For_Renew()) {
 					return new API_Response {
 						Status_Code = 408,
@@ -148,7 +148,7 @@ namespace API
 					};
 				}
 			}
-			(int status_code, byte[] content) = await Send_Request_With_Retry<Tin>(url, payload, auth);
+			(int status_code, byte[] content) = await Send_Request_With_Retry<Tin>(command, payload, isAPI);
 
 			bool success = status_code >= 200 && status_code < 300;
 			return new API_Response {

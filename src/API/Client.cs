@@ -1,4 +1,3 @@
-using FORGIVEN;
 using MessagePack;
 
 namespace API

@@ -248,9 +248,10 @@ namespace API
     public enum InventoryItemType: short
     {
         /// <summary>
-        /// Values fall into separate ranges: 0 to 9 for packs and tickets, 101 to 103 for loot
-        /// boxes, and 201 for Date.
+        /// Values fall into separate ranges: -1 for none, 0 to 9 for packs and tickets, 101 to 103
+        /// for loot boxes, and 201 for Date.
         /// </summary>
+        none = -1,
         LifeElixir = 0,
         HealthPack = 1,
         HappinessPack = 2,

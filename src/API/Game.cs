@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using FORGIVEN.Backend;
 using MessagePack;
 using System;
 using UnityEngine;
@@ -73,7 +72,7 @@ namespace API
         /// <param name="worldId"></param>
         /// <param name="index"></param>
         /// <returns></returns>
-        public static async UniTask<API_Response<ApiDoServerActionResponse>> Do_Server_Action(string worldId, int index, bool viewedAds, string? adsCode)
+        public static async UniTask<API_Response<ApiDoServerActionResponse>> Do_Server_Action(string worldId, int index, bool viewedAds, string? adsCode = null)
         {
             string command = "dsa";
 
@@ -82,6 +81,7 @@ namespace API
                 Id = worldId,
                 ServerActionIndex = index,
                 ViewedAds = viewedAds,
+                AdsValidation = adsCode,
             };
 
             return await Base.Send_Request<ApiDoServerActionPayload, ApiDoServerActionResponse>(command, request, isAPI: true, skip_changed: false);
@@ -587,10 +587,10 @@ namespace API
     public class ApiGetCustomGameDataResponse
     {
         [Key(0)]
-        public (string, int, short)[] Male;
+        public (string Avatar, int Id, short Job)[] Male;
 
         [Key(1)]
-        public (string, int, short)[] Female;
+        public (string Avatar, int Id, short Job)[] Female;
 
         [Key(2)]
         public API_Country[] Countries;

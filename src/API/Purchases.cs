@@ -1,5 +1,4 @@
 using Cysharp.Threading.Tasks;
-using FORGIVEN;
 using MessagePack;
 using System;
 

@@ -3,12 +3,11 @@
  * read back, so both directions must keep the same width.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters
 {
-    public sealed class AppStoreFormatter : global::MessagePack.IMessagePackFormatter<global::AppStore>
+    public sealed class AppStoreFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::AppStore>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::AppStore value, global::MessagePack.MessagePackSerializerOptions options)
         {

@@ -7,12 +7,11 @@
  * resolver.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters
 {
-    public sealed class SettingDataFormatter : global::MessagePack.IMessagePackFormatter<global::SettingData>
+    public sealed class SettingDataFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::SettingData>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::SettingData value, global::MessagePack.MessagePackSerializerOptions options)
         {

@@ -4,12 +4,11 @@
  * resolver's formatter for CityType, and both strings go through the resolver's string formatter.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class API_CityFormatter : global::MessagePack.IMessagePackFormatter<global::API.API_City>
+    public sealed class API_CityFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.API_City>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.API_City value, global::MessagePack.MessagePackSerializerOptions options)
         {

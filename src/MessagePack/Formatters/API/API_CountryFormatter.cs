@@ -5,12 +5,11 @@
  * country's array.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class API_CountryFormatter : global::MessagePack.IMessagePackFormatter<global::API.API_Country>
+    public sealed class API_CountryFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.API_Country>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.API_Country value, global::MessagePack.MessagePackSerializerOptions options)
         {

@@ -3,12 +3,11 @@
  * byte back, and a stored number outside 0 to 255 makes ReadByte throw.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class ActionInfoTypeFormatter : global::MessagePack.IMessagePackFormatter<global::API.ActionInfoType>
+    public sealed class ActionInfoTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.ActionInfoType>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.ActionInfoType value, global::MessagePack.MessagePackSerializerOptions options)
         {

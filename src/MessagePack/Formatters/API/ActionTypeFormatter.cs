@@ -3,12 +3,11 @@
  * takes one byte, and reads it back with the inverse byte cast.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class ActionTypeFormatter : global::MessagePack.IMessagePackFormatter<global::API.ActionType>
+    public sealed class ActionTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.ActionType>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.ActionType value, global::MessagePack.MessagePackSerializerOptions options)
         {

@@ -3,12 +3,11 @@
  * the cast accepts any byte, including numbers that name no Building member.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class BuildingFormatter : global::MessagePack.IMessagePackFormatter<global::API.Building>
+    public sealed class BuildingFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.Building>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.Building value, global::MessagePack.MessagePackSerializerOptions options)
         {

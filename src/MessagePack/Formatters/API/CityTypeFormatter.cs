@@ -3,12 +3,11 @@
  * and decodes it with ReadInt16; a value of 2 takes one byte.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class CityTypeFormatter : global::MessagePack.IMessagePackFormatter<global::API.CityType>
+    public sealed class CityTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.CityType>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.CityType value, global::MessagePack.MessagePackSerializerOptions options)
         {

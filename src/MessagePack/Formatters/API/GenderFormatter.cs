@@ -3,12 +3,11 @@
  * number outside the Int16 range makes the read throw.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class GenderFormatter : global::MessagePack.IMessagePackFormatter<global::API.Gender>
+    public sealed class GenderFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.Gender>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.Gender value, global::MessagePack.MessagePackSerializerOptions options)
         {

@@ -3,12 +3,11 @@
  * negative values keep their sign, so -1 round-trips as a single negative-fixint byte.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class InventoryItemTypeFormatter : global::MessagePack.IMessagePackFormatter<global::API.InventoryItemType>
+    public sealed class InventoryItemTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.InventoryItemType>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.InventoryItemType value, global::MessagePack.MessagePackSerializerOptions options)
         {

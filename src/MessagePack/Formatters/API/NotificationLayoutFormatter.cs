@@ -3,12 +3,11 @@
  * keeps only the low eight bits, and reading requires the stored number to lie within 0 to 255.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class NotificationLayoutFormatter : global::MessagePack.IMessagePackFormatter<global::API.NotificationLayout>
+    public sealed class NotificationLayoutFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.NotificationLayout>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.NotificationLayout value, global::MessagePack.MessagePackSerializerOptions options)
         {

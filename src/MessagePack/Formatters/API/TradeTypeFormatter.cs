@@ -3,12 +3,11 @@
  * must stay at byte width for written values to read back.
  */
 using System;
-using AOT;
 using MessagePack;
 
 namespace MessagePack.Formatters.API
 {
-    public sealed class TradeTypeFormatter : global::MessagePack.IMessagePackFormatter<global::API.TradeType>
+    public sealed class TradeTypeFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::API.TradeType>
     {
         public void Serialize(ref global::MessagePack.MessagePackWriter writer, global::API.TradeType value, global::MessagePack.MessagePackSerializerOptions options)
         {
