@@ -3,7 +3,6 @@
 using System;
 using RTLTMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -56,7 +55,6 @@ public static class Scenes
 		gm.MusicSource = Engine.Create("GameManager/Music", typeof(AudioSource)).GetComponent<AudioSource>();
 		gm.StartMusic = Resources.Load<AudioClip>("Start");
 		gm.GameBackground = Resources.Load<AudioClip>("Background");
-		gm.OnReloadUserData = new UnityEvent();
 		gm.LoadingObject = Engine.Create("GameManager/Canvas/Loading", typeof(CanvasGroup));
 		gm.LoadingObject.SetActive(false);
 		gm.NetworkErrorDialog = Engine.Create("GameManager/Canvas/NetworkError", typeof(RectTransform));

@@ -242,17 +242,24 @@ namespace GameServer
             if (!p.CustomMode && (u.Offered == null || !u.Offered.Any(c => c.First_Name == p.FirstName && c.Last_Name == p.LastName
                 && c.Gender == p.Gender && c.City_ID == p.CityId && c.Avatar_ID == p.AvatarId && c.Race_ID == p.RaceId))) throw Fail(400);
             Take(u, InventoryItemType.LifeElixir, p.CustomMode ? Settings.StartCustomGameElixirReq : Settings.StartRandomGameElixirReq);
+            var w = CreateWorld(u, p.FirstName.Trim(), p.LastName.Trim(), p.Gender, p.CityId, av.Item1);
+            u.Offered = null;
+            return new ApiGenerateWorldResponse { Id = w.Id, World = View(w), WorldName = w.FullName, Inventory = Inv(u) };
+        }
+
+        /// <summary>Makes the user's current world, newborn in the city, with its birth pop-up pending.</summary>
+        public World CreateWorld(User u, string firstName, string lastName, Gender gender, int cityId, string avatar)
+        {
             var w = new World
             {
-                Id = Guid.NewGuid().ToString("N"), Owner = u, FirstName = p.FirstName.Trim(), LastName = p.LastName.Trim(), Gender = p.Gender, Avatar = av.Item1,
-                FatherName = MaleNames[rnd.Next(MaleNames.Length)], MotherName = FemaleNames[rnd.Next(FemaleNames.Length)], BirthCityId = p.CityId, CityId = p.CityId,
+                Id = Guid.NewGuid().ToString("N"), Owner = u, FirstName = firstName, LastName = lastName, Gender = gender, Avatar = avatar,
+                FatherName = MaleNames[rnd.Next(MaleNames.Length)], MotherName = FemaleNames[rnd.Next(FemaleNames.Length)], BirthCityId = cityId, CityId = cityId,
             };
-            w.Write("در شهر " + Place(p.CityId).City.Title + " به دنیا آمدم.");
+            w.Write("در شهر " + Place(cityId).City.Title + " به دنیا آمدم.");
             Notify(w, 0);
             Worlds[w.Id] = w;
             u.WorldId = w.Id;
-            u.Offered = null;
-            return new ApiGenerateWorldResponse { Id = w.Id, World = View(w), WorldName = w.FullName, Inventory = Inv(u) };
+            return w;
         }
 
         /// <summary>Adds the pop-up of event number e to the world.</summary>

@@ -226,6 +226,7 @@ namespace UnityEngine
 				return transform;
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
+			Engine.SerializedEvents(c);
 			Attach(c);
 			Engine.Register(c);
 			if (c is MonoBehaviour mb) Engine.Added(mb);

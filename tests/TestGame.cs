@@ -1,0 +1,55 @@
+// What every test shares: one engine, a fresh game-server stand-in on loopback, clean local files,
+// and the start-up run as the engine runs it.
+using System;
+using System.IO;
+using RTLTMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly GameServer.Server Server = new GameServer.Server();
+
+	static GameTest() => Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		foreach (var file in Directory.GetFiles(Application.persistentDataPath)) File.Delete(file);
+		GameData.Loaded = false;
+		GameData.Promotion = null;
+		GameData.ShowedPromotion = false;
+		GameAnalyticsSDK.GameAnalytics.Events.Clear();
+		AdiveryUnity.Adivery.Reset();
+		MyketPlugin.MyketIAB.Purchases.Clear();
+		MyketPlugin.MyketIAB.PurchaseOverride = null;
+		Debug.Errors.Clear();
+		Server.Start();
+		Environment.SetEnvironmentVariable("WEB_HOST_OVERRIDE", Server.BaseUrl);
+	}
+
+	public virtual void Dispose()
+	{
+		Engine.Reset();
+		Server.Stop();
+	}
+
+	/// <summary>Runs the start-up from the first scene until the main menu shows the user's data.</summary>
+	protected MainMenu StartGame()
+	{
+		Scenes.Hook();
+		SceneManager.Load("LoadingScene");
+		Until(() => !string.IsNullOrEmpty(Text("Canvas/UserProfile/Username")?.text));
+		return UnityEngine.Object.FindObjectOfType<MainMenu>();
+	}
+
+	protected static void Until(Func<bool> condition, double seconds = 20) => Assert.True(Engine.RunUntil(condition, seconds), "timed out");
+
+	protected static RTLTextMeshPro Text(string path) => GameObject.Find(path)?.GetComponent<RTLTextMeshPro>();
+
+	protected static void Click(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+}
