@@ -14,6 +14,9 @@ public static class Program
 		server.Start();
 		Environment.SetEnvironmentVariable("WEB_HOST_OVERRIDE", server.BaseUrl);
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
+		// A device that played before: the server knows it and its world, the phone has no tokens yet.
+		Settings.Load();
+		server.CreateWorld(server.AddUser(Settings.Data.Device_UID), "سارا", "کریمی", API.Gender.Female, 111, "av_f1");
 
 		bool quit = false;
 		Application.quitting += () => quit = true;
@@ -31,7 +34,7 @@ public static class Program
 		var continueButton = GameObject.Find("Canvas/MainBorder/Continue");
 		Console.WriteLine("User name: " + Label("Canvas/UserProfile/Username").text);
 		Console.WriteLine("Elixir: " + Label("Canvas/Elexir/Title").text);
-		Console.WriteLine("Continue: " + (continueButton != null ? Label("Canvas/MainBorder/Continue/ContinueLabel").text.Replace("\r\n", " ") : "(no world)"));
+		Console.WriteLine("Continue: " + (continueButton != null ? Label("Canvas/MainBorder/Continue/ContinueLabel").text.Replace("\r\n", " ") : "(hidden: no world)"));
 		Application.Quit();
 		server.Stop();
 		return 0;

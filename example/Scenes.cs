@@ -2,7 +2,9 @@
 // serialized fields set as the scene files would set them. The example and the tests share it.
 using System;
 using RTLTMPro;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -59,7 +61,7 @@ public static class Scenes
 		gm.LoadingObject.SetActive(false);
 		gm.NetworkErrorDialog = Engine.Create("GameManager/Canvas/NetworkError", typeof(RectTransform));
 		gm.NetworkErrorDialog.SetActive(false);
-		Engine.Create("GameManager/Canvas/Toast", typeof(Animator));
+		Engine.Create("GameManager/Canvas/Toast", typeof(RectTransform), typeof(Animator));
 		Engine.Create("GameManager/Canvas/Toast/Text", Text);
 		var rate = Engine.Create("GameManager/Canvas/RateUsDialog", typeof(RectTransform));
 		foreach (var path in new[] { "Bubble/Text", "Bubble/Text2", "LikeDislikes", "StoreRating" })
@@ -75,7 +77,7 @@ public static class Scenes
 		return gm;
 	}
 
-	/// <summary>The main menu: the user's profile box, the elixir count and the continue button.</summary>
+	/// <summary>The main menu: the user's profile box and dialog, the elixir count and the continue button.</summary>
 	public static MainMenu MainMenuScene()
 	{
 		foreach (var path in new[] { "UserProfile/AvatarBack", "UserProfile/AvatarFront" })
@@ -83,7 +85,9 @@ public static class Scenes
 		foreach (var path in new[] { "UserProfile/Username", "MainBorder/Continue/ContinueLabel", "MainBorder/Continue/ContinueLabel Shadow", "Elexir/Title", "Elexir/Title Shadow" })
 			Engine.Create("Canvas/" + path, Text);
 		Engine.Create("Canvas/MainBorder/Continue", typeof(Image), typeof(Button));
+		Engine.Create("EventSystem", typeof(EventSystem));
 		var profile = Engine.Create("Canvas/dlgProfile", typeof(RectTransform));
+		ProfileDialog();
 		profile.SetActive(false);
 		var promotionDialog = Engine.Create("Canvas/PromotionDialog", typeof(RectTransform));
 		Engine.Create("Canvas/PromotionDialog/Background", typeof(Image));
@@ -94,5 +98,27 @@ public static class Scenes
 		Engine.Set(menu, "PromotionDialog", promotionDialog);
 		Engine.Set(menu, "PromotionIcon", promotionIcon);
 		return menu;
+	}
+
+	/// <summary>The profile dialog's card and its states: user name, avatar with colours, referral code and share.</summary>
+	static void ProfileDialog()
+	{
+		const string bg = "Canvas/dlgProfile/BG/", item = "AvatarState/AvatarSV/Viewport/Content/Item0";
+		Engine.Create("Canvas/dlgProfile/BG", typeof(Animator));
+		Engine.Create("Canvas/dlgProfile/CloseButton", typeof(Image), typeof(Button));
+		foreach (var path in new[] { "CID", "Username", item + "/Cost/Value" })
+			Engine.Create(bg + path, Text);
+		foreach (var path in new[] { "AvatarPlace/BG", "AvatarPlace/BG/Avatar", item + "/Image", item + "/Cost/Icon" })
+			Engine.Create(bg + path, typeof(Image));
+		foreach (var path in new[] { "btnChangeUsername", "btnAvatar", "btnRefCode", "btnShare" })
+			Engine.Create(bg + "MainState/" + path, typeof(Image), typeof(Button));
+		Engine.Create(bg + "MainState/btnShare", typeof(Share));
+		Engine.Create(bg + item, typeof(Button), typeof(Animation));
+		Color[] colors = { Color.white, new Color(1, 0, 0), new Color(0, 1, 0), new Color(0, 0, 1), new Color(1, 1, 0), new Color(1, 0, 1) };
+		for (int i = 0; i < colors.Length; i++)
+			Engine.Create(bg + "AvatarState/ColorSV/Viewport/Content/Color" + i, typeof(Image), typeof(Button), typeof(Animation)).GetComponent<Image>().color = colors[i];
+		Engine.Create(bg + "AvatarState", typeof(AvatarChange));
+		Engine.Set(Engine.Create(bg + "UsernameState", typeof(UsernameChange)).GetComponent<UsernameChange>(), "text", Engine.Create(bg + "UsernameState/inpUsername", typeof(TMP_InputField)).GetComponent<TMP_InputField>());
+		Engine.Set(Engine.Create(bg + "RefCodeState", typeof(SetRefCode)).GetComponent<SetRefCode>(), "text", Engine.Create(bg + "RefCodeState/inpRefCode", typeof(TMP_InputField)).GetComponent<TMP_InputField>());
 	}
 }

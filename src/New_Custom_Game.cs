@@ -36,6 +36,14 @@ public class New_Custom_Game : MonoBehaviour
         animAvatar2 = dlgNewCustom.transform.Find("Box/Avatar2").GetComponent<Animation>();
         animAvatar3 = dlgNewCustom.transform.Find("Box/Avatar3").GetComponent<Animation>();
         animAvatar4 = dlgNewCustom.transform.Find("Box/Avatar4").GetComponent<Animation>();
+
+        dlgNewCustom.transform.Find("Box/Close Button").GetComponent<Button>().onClick.AddListener(CloseDialog);
+        dlgNewCustom.transform.Find("Box/Start Button").GetComponent<Button>().onClick.AddListener(StartWorld);
+        dlgNewCustom.transform.Find("Box/Province").GetComponent<TMP_Dropdown>().onValueChanged.AddListener(Set_Cities);
+        dlgNewCustom.transform.Find("Box/Avatar1").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(1));
+        dlgNewCustom.transform.Find("Box/Avatar2").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(2));
+        dlgNewCustom.transform.Find("Box/Avatar3").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(3));
+        dlgNewCustom.transform.Find("Box/Avatar4").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(4));
     }
 
     private async void Start_New()
@@ -69,10 +77,8 @@ public class New_Custom_Game : MonoBehaviour
         dlgNewCustom.transform.Find("Box/LastName").GetComponent<TMP_InputField>().text = "";
         dlgNewCustom.transform.Find("Box/Gender/Male").GetComponent<Toggle>().isOn = false;
         dlgNewCustom.transform.Find("Box/Gender/Female").GetComponent<Toggle>().isOn = true;
+        dlgNewCustom.transform.Find("Box/Gender/Female").GetComponent<Toggle>().onValueChanged.RemoveListener(ShowAvatars);
         dlgNewCustom.transform.Find("Box/Gender/Female").GetComponent<Toggle>().onValueChanged.AddListener(ShowAvatars);
-
-        dlgNewCustom.transform.Find("Box/Close Button").GetComponent<Button>().onClick.AddListener(CloseDialog);
-        dlgNewCustom.transform.Find("Box/Start Button").GetComponent<Button>().onClick.AddListener(StartWorld);
 
         iran = Settings.Data.GeoData.FirstOrDefault(x => x.ID == 97);
         var prLst = new List<TMP_Dropdown.OptionData>();
@@ -81,17 +87,13 @@ public class New_Custom_Game : MonoBehaviour
             prLst.Add(new TMP_Dropdown.OptionData(p.Title));
         }
         dlgNewCustom.transform.Find("Box/Province").GetComponent<TMP_Dropdown>().options = prLst;
-        dlgNewCustom.transform.Find("Box/Province").GetComponent<TMP_Dropdown>().onValueChanged.AddListener(Set_Cities);
         dlgNewCustom.transform.Find("Box/Province").GetComponent<TMP_Dropdown>().value = new System.Random().Next(iran.Provinces.Length);
+        Set_Cities(dlgNewCustom.transform.Find("Box/Province").GetComponent<TMP_Dropdown>().value);
 
         fAvatars = res.Response.Female;
         mAvatars = res.Response.Male;
 
         ShowAvatars(true);
-        dlgNewCustom.transform.Find("Box/Avatar1").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(1));
-        dlgNewCustom.transform.Find("Box/Avatar2").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(2));
-        dlgNewCustom.transform.Find("Box/Avatar3").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(3));
-        dlgNewCustom.transform.Find("Box/Avatar4").GetComponent<Button>().onClick.AddListener(() => Change_Selected_Avatar(4));
 
         dlgNewCustom.transform.Find("Box/Start Button/Title").GetComponent<RTLTextMeshPro>().text = "شروع زندگی -" + GameData.ServerSettings.StartCustomGameElixirReq.ToString();
         dlgNewCustom.transform.Find("Box/Start Button/TitleShadow").GetComponent<RTLTextMeshPro>().text = "شروع زندگی -" + GameData.ServerSettings.StartCustomGameElixirReq.ToString();

@@ -101,7 +101,7 @@ public class SymbolDetails : MonoBehaviour
         var stock = TradeCenter.Instance.GetCurrentStock();
         var total1 = Math.Floor(stock / 4 * price);
         var total2 = Math.Floor(stock / 2 * price);
-        var total3 = Math.Floor(stock / 4 * 3 * price);
+        var total3 = Math.Floor(stock * 3 / 4 * price);
         var total4 = Math.Floor(stock * price);
 
         if (stock <= 0)

@@ -23,6 +23,10 @@ public abstract class GameTest : IDisposable
 		GameData.Loaded = false;
 		GameData.Promotion = null;
 		GameData.ShowedPromotion = false;
+		LoadingScene.ProgressValue = 0;
+		LoadingScene.Main_Menu = false;
+		Application.QuitCount = 0;
+		Application.LastOpenedURL = null;
 		GameAnalyticsSDK.GameAnalytics.Events.Clear();
 		AdiveryUnity.Adivery.Reset();
 		MyketPlugin.MyketIAB.Purchases.Clear();

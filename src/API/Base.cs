@@ -333,7 +333,10 @@ namespace API
 					await req.SendWebRequest();
 
 					if(req.responseCode == 200) {
-						await File.WriteAllBytesAsync(fPath, req.downloadHandler.data);
+						// Written aside and moved in whole, so a load of the same picture never reads a half-written file.
+						var tPath = fPath + "." + Guid.NewGuid().ToString("N");
+						await File.WriteAllBytesAsync(tPath, req.downloadHandler.data);
+						if(File.Exists(fPath)) File.Delete(tPath); else File.Move(tPath, fPath);
 						return true;
 					}
 				} catch {

@@ -33,6 +33,8 @@ namespace GameServer
         // Reachability: ApiDown fails /ping and every call; InternetDown fails everything, "/" too.
         public bool ApiDown, InternetDown;
         public HashSet<string> MissingPictures = new HashSet<string>();
+        /// <summary>A command whose answer comes back as a byte that is not MessagePack (a broken answer).</summary>
+        public string Garbled;
 
         public TimeSpan TokenLifetime = TimeSpan.FromHours(1);
         public TimeSpan ChallengeLifetime = TimeSpan.FromMinutes(10);
@@ -98,6 +100,7 @@ namespace GameServer
                 {
                     Received.Add(path);
                     (status, body) = Answer(path, ms.ToArray(), c.Request.Headers, c.Response);
+                    if (path == Garbled && status == 200) body = new byte[] { 0xC1 };
                 }
                 c.Response.StatusCode = status;
                 c.Response.ContentLength64 = body.Length;

@@ -1,6 +1,6 @@
 // Stand-in for the Adivery ad SDK (AdiveryUnity.Adivery and AdiveryListener; the event arguments
-// are in the game's AdiveryUnity folder). No ad is fetched or shown: a prepared zone loads and a
-// shown ad closes rewarded, each answer arriving on a later frame as the SDK's callbacks do.
+// are in the game's AdiveryUnity folder). No ad is fetched or shown: a prepared zone loads (and again after
+// each show) and a shown ad closes rewarded, each answer arriving on a later frame as the SDK's callbacks do.
 // Public switches let a test reach the failed load, the unrewarded close and the unanswered call.
 using System;
 using System.Collections.Generic;
@@ -74,7 +74,12 @@ namespace AdiveryUnity
 			Later(() =>
 			{
 				if (!loaded.Remove(placementId)) Raise(l => l.Error(placementId, "Ad is not loaded"));
-				else Raise(l => l.Closed(placementId, rewarded));
+				else
+				{
+					Raise(l => l.Closed(placementId, rewarded));
+					// A prepared zone stays prepared: the next ad loads once one is shown.
+					PrepareRewardedAd(placementId);
+				}
 			});
 		}
 

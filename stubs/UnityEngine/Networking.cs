@@ -69,6 +69,7 @@ namespace UnityEngine.Networking
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			var op = new UnityWebRequestAsyncOperation(this);
+			int generation = Engine.Generation;
 			result = Result.InProgress;
 			cts = new CancellationTokenSource();
 			if (timeout > 0) cts.CancelAfter(TimeSpan.FromSeconds(timeout));
@@ -79,7 +80,7 @@ namespace UnityEngine.Networking
 			}
 			catch (Exception e)
 			{
-				Finish(op, 0, null, null, Result.ConnectionError, e.Message);
+				Finish(op, generation, 0, null, null, Result.ConnectionError, e.Message);
 				return op;
 			}
 			if (uploadHandler?.data != null) msg.Content = new ByteArrayContent(uploadHandler.data);
@@ -101,17 +102,17 @@ namespace UnityEngine.Networking
 						foreach (var h in res.Content.Headers) headers[h.Key] = string.Join(", ", h.Value);
 						int code = (int)res.StatusCode;
 						bool failed = code >= 400;
-						Finish(op, code, body, headers, failed ? Result.ProtocolError : Result.Success,
+						Finish(op, generation, code, body, headers, failed ? Result.ProtocolError : Result.Success,
 							failed ? "HTTP/1.1 " + code + " " + res.ReasonPhrase : null);
 					}
 				}
 				catch (OperationCanceledException)
 				{
-					Finish(op, 0, null, null, Result.ConnectionError, isDisposed ? "Request aborted" : "Request timeout");
+					Finish(op, generation, 0, null, null, Result.ConnectionError, isDisposed ? "Request aborted" : "Request timeout");
 				}
 				catch (Exception)
 				{
-					Finish(op, 0, null, null, Result.ConnectionError, "Cannot connect to destination host");
+					Finish(op, generation, 0, null, null, Result.ConnectionError, "Cannot connect to destination host");
 				}
 				finally
 				{
@@ -122,11 +123,13 @@ namespace UnityEngine.Networking
 			return op;
 		}
 
-		/// <summary>Stores the outcome and completes the operation on the loop thread, inside a frame.</summary>
-		void Finish(UnityWebRequestAsyncOperation op, long code, byte[] body, Dictionary<string, string> headers, Result res, string err)
+		/// <summary>Stores the outcome and completes the operation on the loop thread, inside a frame,
+		/// unless the engine was reset since the request was sent.</summary>
+		void Finish(UnityWebRequestAsyncOperation op, int generation, long code, byte[] body, Dictionary<string, string> headers, Result res, string err)
 		{
 			Engine.Post(() =>
 			{
+				if (generation != Engine.Generation) return;
 				responseCode = code;
 				responseHeaders = headers;
 				result = res;
