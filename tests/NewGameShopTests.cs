@@ -363,7 +363,7 @@ public class NewGameShopTests : GameTest
 		Assert.StartsWith("خرید با موفقیت انجام شد", Toast);
 
 		MyketIAB.PurchaseOverride = sku => new MyketPurchase();
-		Server.Received.Clear();
+		lock (Server.Sync) Server.Received.Clear();
 		Buy(2, 1);
 		Until(() => { lock (Server.Sync) return Server.Orders.Count == 2 && Server.Orders[1].Errors.Contains("Success"); });
 		Until(() => !GM.LoadingObject.activeSelf && Server.Received.Contains("gud"));

@@ -44,8 +44,8 @@ namespace GameServer
         public readonly List<Order> Orders = new List<Order>();
         /// <summary>Names that count as taken besides the users' own.</summary>
         public readonly HashSet<string> ReservedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        /// <summary>The path of every request, in order of arrival.</summary>
-        public readonly List<string> Received = new List<string>();
+        /// <summary>The path of every request, in order of arrival; each request makes a new list, so a reader never sees one change.</summary>
+        public List<string> Received = new List<string>();
         public readonly List<string> Errors = new List<string>();
 
         readonly Dictionary<string, (string Device, int Answer, DateTime Expires)> challenges = new Dictionary<string, (string, int, DateTime)>();
@@ -98,7 +98,7 @@ namespace GameServer
                 int status; byte[] body;
                 lock (Sync)
                 {
-                    Received.Add(path);
+                    Received = new List<string>(Received) { path };
                     (status, body) = Answer(path, ms.ToArray(), c.Request.Headers, c.Response);
                     if (path == Garbled && status == 200) body = new byte[] { 0xC1 };
                 }
