@@ -195,9 +195,8 @@ public class PlacesTests : GameTest
 		Assert.Equal("طلا", Text(Gold + "Title").text);
 		Assert.Equal("موجودی: 1,234", Text(Gold + "Current").text);
 		Assert.Equal("موجودی: 0", Text("Canvas/Trade/ShowAll/Scroll View/Viewport/Content/2/Current").text);
-		var last = trade.GetLastPrice(1);
-		Assert.Equal(last.price.ToString("N0"), Text(Gold + "Price").text);
-		Assert.Equal(last.color, Get<Image>(Gold + "Arrow").color);
+		Until(() => Text(Gold + "Price").text == trade.GetLastPrice(1).price.ToString("N0"));
+		Assert.Equal(trade.GetLastPrice(1).color, Get<Image>(Gold + "Arrow").color);
 		Assert.Equal(trade.GetLastPrice(4).price.ToString("N4"), Text("Canvas/Trade/ShowAll/Scroll View/Viewport/Content/4/Price").text);
 		Assert.Null(GameObject.Find("Canvas/Trade/BackButton"));
 
@@ -208,7 +207,7 @@ public class PlacesTests : GameTest
 		Assert.NotNull(GameObject.Find("Canvas/Trade/BackButton"));
 		Engine.RunFrames(2);
 		Assert.Equal("موجودی: 1,234", Text(S + "Current").text);
-		Assert.Equal(trade.GetLastPrice(1).price.ToString("N0"), Text(S + "ChartArea/LastPrice").text);
+		Until(() => Text(S + "ChartArea/LastPrice").text == trade.GetLastPrice(1).price.ToString("N0"));
 
 		Engine.RunFrames(60);
 		var points = Get<UnityEngine.UI.Extensions.UILineRenderer>(S + "ChartArea/Chart").Points;
