@@ -234,6 +234,10 @@ public class GameScene2Tests : GameSceneTest
 			Engine.Create("Canvas/Mask", typeof(ChangeCity));
 		});
 		Until(() => !Shown("Canvas/Mask/Fade"));
+		// Awake and Start each run the first check, and its picture is read from a file in real time:
+		// both have ended after a second.
+		var start = DateTime.UtcNow;
+		Until(() => !Shown("Canvas/Mask/Fade") && DateTime.UtcNow - start > TimeSpan.FromSeconds(1));
 		var background = Go("Canvas/Mask/Game/Background").GetComponent<Image>().sprite;
 		Assert.NotNull(background);
 		Assert.NotEqual("symbol", Go("Canvas/Mask/Game/Symbol").GetComponent<Image>().sprite.name);
