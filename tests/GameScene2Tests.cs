@@ -32,7 +32,6 @@ public class GameScene2Tests : GameSceneTest
 		more?.Invoke();
 	});
 
-	static bool Shown(string path) => GameObject.Find(path) != null;
 	long Count(InventoryItemType t) { lock (Server.Sync) return World.Owner.Count(t); }
 	const string NotEnough = "GameManager/Canvas/NotEnoughItem/";
 

@@ -33,7 +33,6 @@ public abstract class GameSceneTest : GameTest
 	protected void OnServer(Action<GameServer.World> change) { lock (Server.Sync) change(World); }
 
 	protected static GameObject Go(string path) => GameObject.Find(path);
-	protected static T Get<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
 	protected static GameObject Hidden(GameObject go) { go.SetActive(false); return go; }
 
 	static GameObject Bar(string path, int max = 300)

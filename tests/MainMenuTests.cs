@@ -20,16 +20,6 @@ public class MainMenuTests : GameTest
 	GameServer.User Me => Server.Users[0];
 	static RTLTextMeshPro ToastText => Text("GameManager/Canvas/Toast/Text");
 	static Animator Dialog => GameObject.Find("Canvas/dlgProfile/BG").GetComponent<Animator>();
-	static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
-	static bool Shown(string path) => GameObject.Find(path) != null;
-
-	/// <summary>Reloads the user's data as the menu's scripts do, once a reload already running has ended.</summary>
-	static void Reload()
-	{
-		var done = default(UniTask.Awaiter);
-		Until(() => !(done = GameManager.Instance.ReloadUserData().GetAwaiter()).IsCompleted);
-		Until(() => done.IsCompleted);
-	}
 
 	/// <summary>Opens the profile dialog; its states' scripts start on the next frame.</summary>
 	T Profile<T>(string state)

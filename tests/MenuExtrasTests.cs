@@ -10,7 +10,6 @@ using Xunit;
 public class MenuExtrasTests : GameTest
 {
 	GameServer.User Me => Server.Users[0];
-	static bool Shown(string path) => GameObject.Find(path) != null;
 
 	static GameManager Manager()
 	{
@@ -25,14 +24,6 @@ public class MenuExtrasTests : GameTest
 	{
 		Settings.Load();
 		return read(Settings.Data);
-	}
-
-	/// <summary>Reloads the user's data as the menu's scripts do, once a reload already running has ended.</summary>
-	static void Reload()
-	{
-		var done = default(UniTask.Awaiter);
-		Until(() => !(done = GameManager.Instance.ReloadUserData().GetAwaiter()).IsCompleted);
-		Until(() => done.IsCompleted);
 	}
 
 	[Fact]

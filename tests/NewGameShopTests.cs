@@ -34,8 +34,6 @@ public class NewGameShopTests : GameTest
 
 	static GameObject Go(string path, params Type[] components) => Engine.Create(path, components);
 	static GameObject Find(string path) => GameObject.Find(path);
-	static T Get<T>(string path) => Find(path).GetComponent<T>();
-	static bool Shown(string path) => Find(path) != null;
 	static string Toast => Text("GameManager/Canvas/Toast/Text").text;
 	long Count(InventoryItemType t) { lock (Server.Sync) return Me.Count(t); }
 

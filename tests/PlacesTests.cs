@@ -24,8 +24,6 @@ public class PlacesTests : GameTest
 		return w;
 	}
 
-	static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
-
 	const string T = "Canvas/Terminal/Dialog/";
 
 	TerminalBuilding Terminal()

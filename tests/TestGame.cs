@@ -56,4 +56,16 @@ public abstract class GameTest : IDisposable
 	protected static RTLTextMeshPro Text(string path) => GameObject.Find(path)?.GetComponent<RTLTextMeshPro>();
 
 	protected static void Click(string path) => GameObject.Find(path).GetComponent<Button>().onClick.Invoke();
+
+	protected static T Get<T>(string path) => GameObject.Find(path).GetComponent<T>();
+
+	protected static bool Shown(string path) => GameObject.Find(path) != null;
+
+	/// <summary>Reloads the user's data as the menu's scripts do, once a reload already running has ended.</summary>
+	protected static void Reload()
+	{
+		var done = default(Cysharp.Threading.Tasks.UniTask.Awaiter);
+		Until(() => !(done = GameManager.Instance.ReloadUserData().GetAwaiter()).IsCompleted);
+		Until(() => done.IsCompleted);
+	}
 }

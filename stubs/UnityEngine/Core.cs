@@ -206,7 +206,7 @@ namespace UnityEngine
 			if (active == value) return;
 			if (!value)
 			{
-				Engine.Deactivate(this);
+				Engine.Activate(this);
 				active = false;
 			}
 			else
@@ -403,11 +403,7 @@ namespace UnityEngine
 			newParent?.children.Add(this);
 			if (newParent != null) gameObject.ownScene = newParent.gameObject.ownScene;
 			if (worldPositionStays) position = world;
-			if (wasActive != gameObject.activeInHierarchy)
-			{
-				if (wasActive) Engine.Deactivate(gameObject, true);
-				else Engine.Activate(gameObject);
-			}
+			if (wasActive != gameObject.activeInHierarchy) Engine.Activate(gameObject);
 		}
 
 		public Transform GetChild(int index) => children[index];
