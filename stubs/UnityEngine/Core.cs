@@ -204,16 +204,8 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			if (active == value) return;
-			if (!value)
-			{
-				Engine.Activate(this);
-				active = false;
-			}
-			else
-			{
-				active = true;
-				Engine.Activate(this);
-			}
+			active = value;
+			Engine.Activate(this);
 		}
 
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
