@@ -86,7 +86,7 @@ public static class ShoppingMyKet {
     {
         NextStep = ShoppingStep.Closed;
         MyketIAB.unbindService();
-        await Purchases.WriteClientError(_purchaseId, "Success");
+        await Purchases.WriteClientError(obj.DeveloperPayload, "Success");
 
         GameManager.Shopping.PromotionSuccess = true;
         GameManager.Shopping.SetShoppingInventory();

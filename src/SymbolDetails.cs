@@ -119,9 +119,9 @@ public class SymbolDetails : MonoBehaviour
     {
         var stock = TradeCenter.Instance.GetCurrentStock();
         var stock1 = Math.Floor(stock / 4d);
-        var stock2 = Math.Floor(stock / 2f);
+        var stock2 = Math.Floor(stock / 2d);
         var stock3 = Math.Floor(stock / 4d * 3);
-        var stock4 = Math.Floor(stock * 1f);
+        var stock4 = Math.Floor(stock * 1d);
 
         gameObject.GetChild("Current").GetComponent<RTLTextMeshPro>().text = $"موجودی: {stock:N0}";
 
@@ -155,11 +155,11 @@ public class SymbolDetails : MonoBehaviour
         if (stock == 0) return;
         var qty = no switch
         {
-            1 => (long)Math.Floor(stock * 0.25f),
-            2 => (long)Math.Floor(stock * 0.5f),
-            3 => (long)Math.Floor(stock * 0.75f),
-            4 => (long)Math.Floor(stock * 1f),
-            _ => (long)Math.Floor(stock * 1f)
+            1 => (long)Math.Floor(stock / 4d),
+            2 => (long)Math.Floor(stock / 2d),
+            3 => (long)Math.Floor(stock / 4d * 3),
+            4 => (long)Math.Floor(stock * 1d),
+            _ => (long)Math.Floor(stock * 1d)
         };
         if (no == 4) qty = stock;
         if (qty <= 0) return;

@@ -359,6 +359,7 @@ public class NewGameShopTests : GameTest
 		Until(() => MyketIAB.Purchases.Count == 0 && GameData.Inventory.GetValue(InventoryItemType.HealthPack) == 4);
 		lock (Server.Sync) Assert.Equal(("t1", 4L), (Server.Orders[0].Token, Me.Count(InventoryItemType.HealthPack)));
 		Assert.StartsWith("خرید با موفقیت انجام شد", Toast);
+		Until(() => { lock (Server.Sync) return Server.Orders[0].Errors.Count == 1; });
 
 		MyketIAB.PurchaseOverride = sku => new MyketPurchase();
 		lock (Server.Sync) Server.Received.Clear();
@@ -369,6 +370,7 @@ public class NewGameShopTests : GameTest
 		Assert.Empty(MyketIAB.Purchases);
 		Assert.Equal(7, Count(InventoryItemType.HealthPack));
 		Assert.Equal("7", Text(Shop + "Inventory/Item4/Value").text);
+		lock (Server.Sync) Assert.Equal(new[] { "Success" }, Server.Orders[0].Errors);
 	}
 
 	[Fact]

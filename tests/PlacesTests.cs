@@ -274,6 +274,17 @@ public class PlacesTests : GameTest
 		Assert.Equal(new[] { "", "", "", "" }, Texts("Sell/Sell{0}/Quantity"));
 		Assert.False(Get<Button>(S + "Sell/Sell1").interactable);
 		Assert.Equal(new[] { "byst", "rwd", "sest", "rwd" }, Server.Received.Where(r => r == "byst" || r == "sest" || r == "rwd"));
+
+		w.Stocks[1] = 98765432101;
+		GameData.world = Server.View(w);
+		details.SetSellButtonQtys();
+		foreach (var no in new[] { 1, 2, 3 })
+		{
+			long held = w.Stocks[1], shown = long.Parse(Text(S + $"Sell/Sell{no}/Quantity").text.Replace(",", ""));
+			details.SellButtonClicked(no);
+			Until(() => Text(S + "Current").text == $"موجودی: {held - shown:N0}");
+			Assert.Equal(held - shown, w.Stocks[1]);
+		}
 	}
 
 	[Fact]

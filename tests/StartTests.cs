@@ -188,6 +188,15 @@ public class StartTests : GameTest
 		Assert.True(Await(Game.Get_User_Data()).Success);
 		Assert.Equal(new[] { "rt", "gud", "gud" }, Server.Received.Where(p => p is "rt" or "gud"));
 
+		var old = user.TemporaryToken;
+		user.TokenExpires = DateTime.UtcNow.AddMinutes(8);
+		Settings.Data.Token_Expire_Time = DateTime.Now.AddMinutes(8);
+		Assert.True(Await(Game.Get_User_Data()).Success);
+		Assert.Equal(new[] { "rt", "gud", "gud", "gud", "rt" }, Server.Received.Where(p => p is "rt" or "gud"));
+		Settings.Load();
+		Assert.Equal(user.TemporaryToken, Settings.Data.Temporary_Token);
+		Assert.NotEqual(old, user.TemporaryToken);
+
 		var renewed = Await(Auth.Renew_Maual());
 		Assert.True(renewed.Success);
 		Assert.Equal(user.TemporaryToken, renewed.Response.TemporaryToken);

@@ -162,6 +162,7 @@ namespace GameServer
                 r.AddHeader("REFRESHTOKEN", "1");
                 throw Fail(401);
             }
+            if (u.TokenExpires - DateTime.UtcNow < TimeSpan.FromMinutes(10)) r.AddHeader("REFRESHTOKEN", "1");
             return u;
         }
 
