@@ -73,7 +73,6 @@ namespace Cysharp.Threading.Tasks
 		readonly UniTaskPromise promise;
 		public UniTask(UniTaskPromise promise) { this.promise = promise; }
 
-		public static UniTask CompletedTask => default;
 		public Awaiter GetAwaiter() => new Awaiter(promise);
 
 		public readonly struct Awaiter : ICriticalNotifyCompletion
@@ -194,17 +193,8 @@ namespace Cysharp.Threading.Tasks
 	/// <summary>Thrown by an awaited web request that failed (no answer, or an HTTP status of 400 or more).</summary>
 	public class UnityWebRequestException : Exception
 	{
-		public UnityWebRequest UnityWebRequest { get; }
-		public long ResponseCode { get; }
-		public string Error { get; }
-
 		public UnityWebRequestException(UnityWebRequest request)
-			: base(request.error + " (" + request.url + ")")
-		{
-			UnityWebRequest = request;
-			ResponseCode = request.responseCode;
-			Error = request.error;
-		}
+			: base(request.error + " (" + request.url + ")") { }
 	}
 
 	public static class UnityAsyncExtensions

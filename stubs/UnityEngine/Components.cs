@@ -54,8 +54,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip { get; set; }
 		public bool mute { get; set; }
-		public bool loop { get; set; }
-		public float volume { get; set; } = 1f;
 		/// <summary>True from Play (with a clip) until Stop.</summary>
 		public bool isPlaying { get; private set; }
 
@@ -65,34 +63,19 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public static Camera main
-		{
-			get
-			{
-				foreach (var c in FindObjectsOfType<Camera>()) if (c.CompareTag("MainCamera")) return c;
-				return null;
-			}
-		}
-
-		public float orthographicSize { get; set; } = 5f;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+		public float orthographicSize { get; } = 5f;
 	}
 
 	public class SpriteRenderer : Behaviour
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 
 	public struct AnimatorStateInfo
 	{
-		internal string state;
 		/// <summary>Whole part: loops done; fraction: progress of the current loop.</summary>
 		public float normalizedTime { get; internal set; }
-		public float length { get; internal set; }
-		public bool IsName(string name) => state == name;
 	}
 
 	/// <summary>Keeps the parameters set and the state last played; a state lasts StateLength seconds
@@ -105,7 +88,6 @@ namespace UnityEngine
 
 		private float startTime, startNormalized;
 
-		public float speed { get; set; } = 1f;
 		/// <summary>The state last played; null before any.</summary>
 		public string CurrentState { get; private set; }
 		/// <summary>The parameters set through the setters, by name.</summary>
@@ -124,24 +106,15 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo
 		{
-			state = CurrentState,
-			length = StateLength,
-			normalizedTime = startNormalized + (Time.time - startTime) * speed / StateLength,
+			normalizedTime = startNormalized + (Time.time - startTime) / StateLength,
 		};
 	}
 
-	public class AnimationClip : Object
-	{
-		public float length { get; set; } = 1f;
-	}
+	public class AnimationClip : Object { }
 
 	public class AnimationState
 	{
-		public string name { get; internal set; }
-		public float speed { get; set; } = 1f;
 		public float time { get; set; }
-		public float length { get; internal set; } = 1f;
-		public float normalizedTime { get => length > 0 ? time / length : 0f; set => time = value * length; }
 	}
 
 	/// <summary>Keeps which clip plays and each clip's state.</summary>
@@ -149,7 +122,7 @@ namespace UnityEngine
 	{
 		private static readonly ConditionalWeakTable<Animation, Dictionary<string, AnimationState>> states = new ConditionalWeakTable<Animation, Dictionary<string, AnimationState>>();
 
-		public AnimationClip clip { get; set; }
+		public AnimationClip clip { get; }
 		public bool isPlaying { get; private set; }
 		/// <summary>The clip last played; null for the default clip without a name.</summary>
 		public string Playing { get; private set; }
@@ -160,7 +133,7 @@ namespace UnityEngine
 			{
 				var all = states.GetOrCreateValue(this);
 				if (!all.TryGetValue(name, out var s))
-					all[name] = s = new AnimationState { name = name, length = clip != null && clip.name == name ? clip.length : 1f };
+					all[name] = s = new AnimationState();
 				return s;
 			}
 		}

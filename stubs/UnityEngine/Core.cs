@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -17,9 +16,7 @@ namespace UnityEngine
 		private string objName;
 
 		public virtual string name { get => objName; set => objName = value; }
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+		public HideFlags hideFlags { get; }
 
 		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
@@ -37,17 +34,6 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			var clone = Instantiate(original, parent);
-			var t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return clone;
-		}
 
 		public static Object Instantiate(Object original) => Clone(original, null, false);
 		public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false);
@@ -85,7 +71,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -94,7 +79,6 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-		public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
 		public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
 			=> Engine.AllObjects(false).Where(o => includeInactive || Engine.IsActive(o)).OfType<T>().ToArray();
@@ -106,18 +90,10 @@ namespace UnityEngine
 
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
-		public string tag { get => owner.tag; set => owner.tag = value; }
 		public override string name { get => owner.name; set => owner.name = value; }
 
-		public bool CompareTag(string t) => owner.tag == t;
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public bool TryGetComponent<T>(out T component) => owner.TryGetComponent(out component);
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -143,31 +119,11 @@ namespace UnityEngine
 	{
 		internal bool awoken, started, enabledNotified;
 		internal readonly List<Engine.Routine> routines = new List<Engine.Routine>();
-		internal readonly Dictionary<string, Engine.Timer> invokes = new Dictionary<string, Engine.Timer>();
-
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName).Invoke(this, null));
 
-		public void StopCoroutine(Coroutine routine) => routine?.routine?.Stop();
-		public void StopCoroutine(IEnumerator routine) => routines.Where(r => r.Holds(routine)).ToList().ForEach(r => r.Stop());
 		public void StopAllCoroutines() => routines.ToList().ForEach(r => r.Stop());
-
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			CancelInvoke(methodName);
-			invokes[methodName] = new Engine.Timer(this, methodName, Time.time + time, repeatRate);
-		}
-
-		public void CancelInvoke() => invokes.Clear();
-		public void CancelInvoke(string methodName) => invokes.Remove(methodName);
-		public bool IsInvoking(string methodName) => invokes.ContainsKey(methodName);
-		public bool IsInvoking() => invokes.Count > 0;
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public sealed class GameObject : Object
@@ -175,9 +131,6 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true, keep, asset;
 		internal Scene ownScene;
-
-		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 
@@ -192,14 +145,13 @@ namespace UnityEngine
 				AddComponent(t);
 		}
 
-		private GameObject(GameObject source) { name = source.name; tag = source.tag; layer = source.layer; active = source.active; ownScene = SceneManager.GetActiveScene(); }
+		private GameObject(GameObject source) { name = source.name; active = source.active; ownScene = SceneManager.GetActiveScene(); }
 
 		public Transform transform => (Transform)components[0];
 		public GameObject gameObject => this;
 		public Scene scene => ownScene;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => !destroyed && !asset && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -267,14 +219,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 		public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -291,24 +235,6 @@ namespace UnityEngine
 			foreach (var child in go.transform.children) Collect(child.gameObject, list, includeInactive);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (var t = transform; t != null; t = t.parent)
-			{
-				var c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default;
-		}
-
-		public void SendMessage(string methodName, object value = null)
-		{
-			foreach (var mb in components.OfType<MonoBehaviour>().ToList())
-				Engine.Call(mb, methodName, value == null ? null : new[] { value });
-		}
-
-		public bool CompareTag(string t) => tag == t;
-
 		public static GameObject Find(string name)
 		{
 			var parts = name.Trim('/').Split('/');
@@ -321,11 +247,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) => Engine.AllObjects(false).OfType<GameObject>().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 	}
-
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -344,11 +266,7 @@ namespace UnityEngine
 			if (this is RectTransform r && source is RectTransform s) r.CopyRect(s);
 		}
 
-		public Transform parent
-		{
-			get => parentT;
-			set => SetParent(value);
-		}
+		public Transform parent => parentT;
 
 		public Transform root => parentT == null ? this : parentT.root;
 		public int childCount => children.Count;
@@ -367,9 +285,6 @@ namespace UnityEngine
 			set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-
 		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -378,10 +293,6 @@ namespace UnityEngine
 			var s = lossyScale;
 			return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
 		}
-
-		public void Translate(Vector3 translation) => position += translation;
-		public void Translate(Vector3 translation, Space relativeTo) => position += translation;
-		public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 
 		public void SetParent(Transform newParent) => SetParent(newParent, true);
 
@@ -399,17 +310,6 @@ namespace UnityEngine
 		}
 
 		public Transform GetChild(int index) => children[index];
-		public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT == null) return;
-			parentT.children.Remove(this);
-			parentT.children.Insert(Math.Clamp(index, 0, parentT.children.Count), this);
-		}
-
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		public Transform Find(string path)
 		{
@@ -422,21 +322,11 @@ namespace UnityEngine
 			return t;
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (var t = this; t != null; t = t.parentT)
-				if (t == p) return true;
-			return false;
-		}
-
-		public void DetachChildren() => children.ToList().ForEach(c => c.SetParent(null));
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}
 
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
@@ -444,33 +334,9 @@ namespace UnityEngine
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 
-		public Vector2 offsetMin
-		{
-			get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-			set { var max = offsetMax; sizeDelta = max - value; anchoredPosition = value + Vector2.Scale(sizeDelta, pivot); }
-		}
-
-		public Vector2 offsetMax
-		{
-			get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-			set { var min = offsetMin; sizeDelta = value - min; anchoredPosition = min + Vector2.Scale(sizeDelta, pivot); }
-		}
-
 		internal void CopyRect(RectTransform s)
 		{
 			sizeDelta = s.sizeDelta; anchorMin = s.anchorMin; anchorMax = s.anchorMax; pivot = s.pivot;
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-			=> sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			var r = rect;
-			corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin));
-			corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
-			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
 	}
 }

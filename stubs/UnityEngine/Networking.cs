@@ -5,8 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
-using System.Net.Security;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -16,14 +14,7 @@ namespace UnityEngine.Networking
 	{
 		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-		static readonly HttpRequestOptionsKey<UnityWebRequest> Key = new HttpRequestOptionsKey<UnityWebRequest>("uwr");
-		static readonly HttpClient client = new HttpClient(new HttpClientHandler
-		{
-			ServerCertificateCustomValidationCallback = (msg, cert, chain, errors) =>
-				msg.Options.TryGetValue(Key, out var r) && r.certificateHandler != null
-					? r.certificateHandler.Validate(cert.RawData)
-					: errors == SslPolicyErrors.None
-		}) { Timeout = Timeout.InfiniteTimeSpan };
+		static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
 
 		readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		Dictionary<string, string> responseHeaders;
@@ -37,13 +28,9 @@ namespace UnityEngine.Networking
 		public long responseCode { get; private set; }
 		public Result result { get; private set; }
 		public string error { get; private set; }
-		public bool isDone { get; private set; }
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
-		public CertificateHandler certificateHandler { get; set; }
 
-		public UnityWebRequest() { method = "GET"; }
-		public UnityWebRequest(string url) : this() { this.url = url; }
 		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
 		public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
@@ -87,7 +74,6 @@ namespace UnityEngine.Networking
 			foreach (var h in requestHeaders)
 				if (!msg.Headers.TryAddWithoutValidation(h.Key, h.Value))
 					msg.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
-			msg.Options.Set(Key, this);
 			var token = cts.Token;
 			Engine.BeginIO();
 			Task.Run(async () =>
@@ -135,7 +121,6 @@ namespace UnityEngine.Networking
 				result = res;
 				error = err;
 				if (body != null && downloadHandler != null) downloadHandler.received = body;
-				isDone = true;
 				op.Complete();
 			});
 		}
@@ -147,7 +132,6 @@ namespace UnityEngine.Networking
 			cts?.Cancel();
 			downloadHandler?.Dispose();
 			uploadHandler?.Dispose();
-			certificateHandler?.Dispose();
 		}
 	}
 
@@ -161,8 +145,6 @@ namespace UnityEngine.Networking
 	{
 		internal byte[] received;
 		public byte[] data => received ?? Array.Empty<byte>();
-		public string text => Encoding.UTF8.GetString(data);
-		public bool isDone => received != null;
 		public virtual void Dispose() { }
 	}
 
@@ -179,11 +161,9 @@ namespace UnityEngine.Networking
 		public UploadHandlerRaw(byte[] data) { this.data = data; }
 	}
 
-	public class CertificateHandler : IDisposable
+	public class CertificateHandler
 	{
 		/// <summary>Decides whether a server certificate is accepted; the base class accepts none.</summary>
 		protected virtual bool ValidateCertificate(byte[] certificateData) => false;
-		internal bool Validate(byte[] certificateData) => ValidateCertificate(certificateData);
-		public virtual void Dispose() { }
 	}
 }

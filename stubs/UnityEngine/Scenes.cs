@@ -13,9 +13,7 @@ namespace UnityEngine.SceneManagement
 	{
 		public string name { get; internal set; }
 		public int buildIndex { get; internal set; }
-		public bool isLoaded { get; internal set; }
 		public bool IsValid() => name != null;
-		public int handle => buildIndex;
 		public override string ToString() => name;
 
 		public GameObject[] GetRootGameObjects()
@@ -35,14 +33,12 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		public static int sceneCount => active.IsValid() ? 1 : 0;
 		public static Scene GetActiveScene() => active;
 		public static Scene GetSceneByName(string name) => active.name == name ? active : default;
 		public static bool SetActiveScene(Scene scene) => scene.IsValid() && scene.name == active.name;
 
 		public static void LoadScene(int index) => LoadScene(BuildScenes[index]);
 		public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(name, mode);
-		public static AsyncOperation LoadSceneAsync(int index) => LoadSceneAsync(BuildScenes[index]);
 
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
 		{
@@ -73,8 +69,7 @@ namespace UnityEngine.SceneManagement
 		{
 			foreach (var go in Object.FindObjectsOfType<GameObject>(true).Where(g => g.transform.parent == null && !g.keep).ToList())
 				Engine.DestroyNow(go);
-			active = new Scene { name = name, buildIndex = BuildScenes.IndexOf(name), isLoaded = true };
-			Time.LevelLoaded();
+			active = new Scene { name = name, buildIndex = BuildScenes.IndexOf(name) };
 			Engine.Build(() => sceneLoaded?.Invoke(active, LoadSceneMode.Single));
 		}
 

@@ -18,21 +18,15 @@ namespace UnityEngine
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
 		public float magnitude => MathF.Sqrt(x * x + y * y);
 
-		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 		public void Scale(Vector2 scale) { x *= scale.x; y *= scale.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t) => new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
 		public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
 		public static Vector2 operator *(float d, Vector2 a) => a * d;
-		public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 		public static bool operator ==(Vector2 a, Vector2 b) => (a - b).magnitude < 1e-5f;
 		public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 		public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
@@ -56,15 +50,11 @@ namespace UnityEngine
 		public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => a * d;
-		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
@@ -81,34 +71,6 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-		/// <summary>Rotates about z, then x, then y (degrees), as Unity does.</summary>
-		public static Quaternion Euler(float x, float y, float z)
-		{
-			Quaternion Axis(float deg, int i)
-			{
-				float h = deg * Mathf.Deg2Rad / 2, s = MathF.Sin(h);
-				return new Quaternion(i == 0 ? s : 0, i == 1 ? s : 0, i == 2 ? s : 0, MathF.Cos(h));
-			}
-			return Axis(y, 1) * Axis(x, 0) * Axis(z, 2);
-		}
-
-		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-				float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-				float ax = MathF.Asin(Mathf.Clamp(-m12, -1, 1)), ay, az;
-				if (MathF.Abs(m12) < 0.9999f) { ay = MathF.Atan2(m02, m22); az = MathF.Atan2(m10, m11); }
-				else { ay = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)); az = 0; }
-				static float Deg(float r) => Mathf.Repeat(r * Mathf.Rad2Deg, 360);
-				return new Vector3(Deg(ax), Deg(ay), Deg(az));
-			}
-			set => this = Euler(value);
-		}
 
 		public static Quaternion Inverse(Quaternion q)
 		{
@@ -128,8 +90,6 @@ namespace UnityEngine
 			return new Vector3(r.x, r.y, r.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) => a.Equals(b);
-		public static bool operator !=(Quaternion a, Quaternion b) => !a.Equals(b);
 		public bool Equals(Quaternion o) => x == o.x && y == o.y && z == o.z && w == o.w;
 		public override bool Equals(object o) => o is Quaternion q && Equals(q);
 		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
@@ -145,22 +105,14 @@ namespace UnityEngine
 
 		public static Color white => new Color(1, 1, 1);
 		public static Color black => new Color(0, 0, 0);
-		public static Color clear => new Color(0, 0, 0, 0);
 
 		public static Color Lerp(Color a, Color b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 		public static Color LerpUnclamped(Color a, Color b, float t)
 			=> new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 
-		public static Color operator *(Color c, float d) => new Color(c.r * d, c.g * d, c.b * d, c.a * d);
-		public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
 		public static bool operator ==(Color a, Color b) => a.Equals(b);
 		public static bool operator !=(Color a, Color b) => !a.Equals(b);
 		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		public static implicit operator Color32(Color c)
-		{
-			static byte B(float v) => (byte)MathF.Round(Mathf.Clamp01(v) * 255f);
-			return new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-		}
 
 		public bool Equals(Color o) => r == o.r && g == o.g && b == o.b && a == o.a;
 		public override bool Equals(object o) => o is Color c && Equals(c);
@@ -197,9 +149,6 @@ namespace UnityEngine
 			color = new Color32((byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v);
 			return true;
 		}
-
-		public static string ToHtmlStringRGB(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}"; }
-		public static string ToHtmlStringRGBA(Color color) { Color32 c = color; return $"{c.r:X2}{c.g:X2}{c.b:X2}{c.a:X2}"; }
 	}
 
 	public struct Rect : IEquatable<Rect>
@@ -207,23 +156,9 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
-		public static Rect zero => new Rect(0, 0, 0, 0);
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
+		public Vector2 size => new Vector2(width, height);
 		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
-		public float xMin => x;
-		public float yMin => y;
-		public float xMax => x + width;
-		public float yMax => y + height;
-
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
-
-		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
-		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 		public bool Equals(Rect o) => x == o.x && y == o.y && width == o.width && height == o.height;
 		public override bool Equals(object o) => o is Rect r && Equals(r);
 		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
@@ -234,9 +169,6 @@ namespace UnityEngine
 	{
 		public Vector3 center, size;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents => size * 0.5f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
 	}
 
 	[Flags]
@@ -244,29 +176,16 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = MathF.PI, Deg2Rad = MathF.PI / 180f, Rad2Deg = 180f / MathF.PI, Infinity = float.PositiveInfinity;
-
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
-		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0f, length);
-		public static float Abs(float v) => MathF.Abs(v);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
-		public static int RoundToInt(float v) => (int)MathF.Round(v, MidpointRounding.ToEven);
-		public static int FloorToInt(float v) => (int)MathF.Floor(v);
-		public static int CeilToInt(float v) => (int)MathF.Ceiling(v);
-		public static bool Approximately(float a, float b) => MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), 1.1754944e-38f * 8);
 	}
 
 	public static class Random
 	{
-		private static System.Random rng = new System.Random();
+		private static readonly System.Random rng = new System.Random();
 
-		public static void InitState(int seed) => rng = new System.Random(seed);
 		/// <summary>A whole number from min up to, not including, max.</summary>
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		/// <summary>A number from min to max, both included.</summary>
@@ -274,21 +193,18 @@ namespace UnityEngine
 		public static float value => (float)(rng.Next(0, 0x1000001) / (double)0x1000000);
 	}
 
-	/// <summary>The screen the game draws to; the host may set its size.</summary>
+	/// <summary>The screen the game draws to.</summary>
 	public static class Screen
 	{
-		public static int width { get; set; } = 1920;
-		public static int height { get; set; } = 1080;
+		public static int width { get; } = 1920;
+		public static int height { get; } = 1080;
 	}
 
 	public class Display
 	{
 		public static Display main { get; } = new Display();
-		public static Display[] displays => new[] { main };
 		public int systemWidth => Screen.width;
 		public int systemHeight => Screen.height;
-		public int renderingWidth => Screen.width;
-		public int renderingHeight => Screen.height;
 	}
 
 	/// <summary>Describes this machine.</summary>
@@ -304,7 +220,7 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int vSyncCount { get; set; } = 1;
+		public static int vSyncCount { set { } }
 	}
 
 	public enum KeyCode
@@ -323,7 +239,6 @@ namespace UnityEngine
 		private static int Frame(KeyCode key) { lock (pressed) return pressed.TryGetValue(key, out int f) ? f : -10; }
 
 		public static bool GetKeyDown(KeyCode key) => Frame(key) == Time.frameCount;
-		public static bool GetKey(KeyCode key) => Frame(key) == Time.frameCount;
 		public static bool GetKeyUp(KeyCode key) => Frame(key) + 1 == Time.frameCount;
 	}
 
@@ -343,9 +258,8 @@ namespace UnityEngine
 			set => dataPath = value;
 		}
 
-		public static string version { get; set; } = "1.0";
 		public static bool isEditor => false;
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { set { } }
 
 		/// <summary>Raised by Quit; the process goes on so the host can end it.</summary>
 		public static event Action quitting;
@@ -420,7 +334,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public class HelpURLAttribute : Attribute
 	{
-		public string URL { get; }
-		public HelpURLAttribute(string url) => URL = url;
+		public HelpURLAttribute(string url) { }
 	}
 }
