@@ -20,10 +20,10 @@ public class GameScene2Tests : GameSceneTest
 		var shop = Engine.Create("Shopping", typeof(ShoppingManager)).GetComponent<ShoppingManager>();
 		foreach (var name in new[] { "Health", "Look", "Smartness", "Happiness", "BronzeBar", "SilverBar", "GoldBar" })
 			Engine.Set(shop, name + "Sprite", Resources.Load<Sprite>(name));
-		foreach (var path in new[] { "Title", "Title/Inner", "Value", "Desc", "btnQuarter/Text", "btnFull/Text" })
-			Engine.Create("Canvas/dlgSpecialItems/Dialog/" + path, Txt);
 		foreach (var path in new[] { "Icon", "btnQuarter/Icon", "btnFull/Icon", "btnBronze", "btnSilver", "btnGold" })
 			Engine.Create("Canvas/dlgSpecialItems/Dialog/" + path, typeof(Image));
+		foreach (var path in new[] { "Title", "Title/Inner", "Value", "Desc", "btnQuarter/Text", "btnFull/Text" })
+			Engine.Create("Canvas/dlgSpecialItems/Dialog/" + path, Txt);
 		Special = Engine.Create("Canvas/SpecialItems", typeof(SpecialItems)).GetComponent<SpecialItems>();
 		Special.Dialog = Hidden(Go("Canvas/dlgSpecialItems"));
 		foreach (var name in new[] { "Money", "Health", "Happiness", "Smartness", "Look" })
@@ -58,7 +58,8 @@ public class GameScene2Tests : GameSceneTest
 		Assert.Equal("ظاهر", Text("Canvas/dlgSpecialItems/Dialog/Title").text);
 		Assert.Equal("میزان فعلی: 50%", Text("Canvas/dlgSpecialItems/Dialog/Value").text);
 		Assert.Contains("1 کهربا", Text("Canvas/dlgSpecialItems/Dialog/btnQuarter/Text").text);
-		Assert.Equal("Look", Go("Canvas/dlgSpecialItems/Dialog/btnFull/Icon").GetComponent<Image>().sprite.name);
+		Assert.Equal("Look", Get<Image>("Canvas/dlgSpecialItems/Dialog/btnFull/Icon").sprite.name);
+		Assert.Equal("LookIcon", Get<Image>("Canvas/dlgSpecialItems/Dialog/Icon").sprite.name);
 		Assert.True(Shown("Canvas/dlgSpecialItems/Dialog/btnQuarter") && !Shown("Canvas/dlgSpecialItems/Dialog/btnGold"));
 
 		Special.QuarterClicked();
@@ -187,7 +188,7 @@ public class GameScene2Tests : GameSceneTest
 		Egg.PlayVideoClicked();
 		Cracked(3, true);
 		Egg.PlayVideoClicked();
-		Assert.Equal("متاسفانه ویدیو برای نمایش وجود ندارد!", Text("GameManager/Canvas/Toast/Text").text);
+		Assert.Equal("متاسفانه ویدیو برای نمایش وجود ندارد!", ToastText.text);
 		Assert.Equal(1, Server.Received.Count(p => p == "dsa"));
 	}
 

@@ -100,7 +100,8 @@ public abstract class GameSceneTest : GameTest
 		Engine.Create(v + "/Border", typeof(Image));
 		Engine.Create(v + "/TitleArea/Title", Txt);
 		foreach (var part in new[] { "/Tabs", "/Scroll View", "/Scroll View/Viewport/Content", "/Spacers" }) Engine.Create(v + part, typeof(RectTransform));
-		Engine.Create(v + "/BackButton", typeof(Image), typeof(Button), typeof(BuildingBackButton));
+		var back = Engine.Create(v + "/BackButton", typeof(Image), typeof(Button), typeof(BuildingBackButton));
+		back.GetComponent<Button>().onClick.AddListener(back.GetComponent<BuildingBackButton>().Click);
 		foreach (var t in new[] { "General/Title", "General/Subtitle", "Person/Name", "Person/RelationAge", "School/Name", "School/Level", "School/Subject",
 			"Work/Name", "Work/Workplace", "Work/Salary", "Skill/Title", "Skill/Subtitle" }) Engine.Create($"{info}/{t}", Txt);
 		foreach (var i in new[] { "General/Icon", "Person/Avatar", "School/Icon", "Work/Icon", "Skill/Icon" }) Engine.Create($"{info}/{i}", typeof(Image));

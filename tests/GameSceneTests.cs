@@ -72,7 +72,6 @@ public class GameSceneTests : GameSceneTest
 	static bool Shows(int i, string child) => Icon(i, child).activeSelf;
 	static string IconText(int i, string child) => Icon(i, child).GetComponent<RTLTMPro.RTLTextMeshPro>().text;
 	static string IconTitle(int i) => IconText(i, "Title");
-	static void Back() => Go("Canvas/Buildings/BackButton").GetComponent<BuildingBackButton>().Click();
 
 	[Fact]
 	public void J28_BuildingViewer_TabsIconsPagesAndBack()
@@ -103,10 +102,10 @@ public class GameSceneTests : GameSceneTest
 		Assert.True(Go(Info + "Person/ProgressItem2") != null && Go(Info + "Person/ProgressItem3") == null && Go(Info + "Person/Avatar/Dead") == null);
 		Assert.Equal(new[] { "گفتگو", "هدیه" }, Enumerable.Range(0, Icons.childCount).Select(IconTitle));
 
-		Back();
+		Click("Canvas/Buildings/BackButton");
 		Assert.Equal("شهر تهران", Text(Info + "General/Subtitle").text);
 		Assert.Equal(3, Icons.childCount);
-		Back();
+		Click("Canvas/Buildings/BackButton");
 		Assert.Null(Go("Canvas/Buildings"));
 	}
 

@@ -17,8 +17,6 @@ public class MainMenuTests : GameTest
 	const string Bg = "Canvas/dlgProfile/BG/", Wrong = "کد معرف صحیح نمی باشد.", Board = "Canvas/dlgLeaderboard/Border/BG/";
 	static readonly Color Red = new Color(1, 0, 0);
 
-	GameServer.User Me => Server.Users[0];
-	static RTLTextMeshPro ToastText => Text("GameManager/Canvas/Toast/Text");
 	static Animator Dialog => GameObject.Find("Canvas/dlgProfile/BG").GetComponent<Animator>();
 
 	/// <summary>Opens the profile dialog; its states' scripts start on the next frame.</summary>

@@ -9,8 +9,6 @@ using Xunit;
 
 public class MenuExtrasTests : GameTest
 {
-	GameServer.User Me => Server.Users[0];
-
 	static GameManager Manager()
 	{
 		Settings.Load();
@@ -150,7 +148,7 @@ public class MenuExtrasTests : GameTest
 		Engine.RunFrames(5);
 		Assert.Equal("promo_1", Server.Orders[0].Sku);
 		Assert.StartsWith("Purchase fails", Server.Orders[0].Errors[0]);
-		Assert.Contains("خطایی", Text("GameManager/Canvas/Toast/Text").text);
+		Assert.Contains("خطایی", ToastText.text);
 		Assert.True(dialog.activeSelf && icon.activeSelf && GameData.Promotion != null);
 		Assert.False(GameManager.Instance.LoadingObject.activeSelf);
 

@@ -64,28 +64,28 @@ public class MenuTests : GameTest
 		return tutorial;
 	}
 
-	static bool Shown(string step) => GameObject.Find("Canvas/Tutorial/" + step) != null;
+	const string Steps = "Canvas/Tutorial/";
 
 	[Fact]
 	public void J17_Tutorial_StepsFollowTheSavedStep()
 	{
 		var tutorial = Tutorial();
-		Assert.True(Shown("1") && Shown("Character"));
+		Assert.True(Shown(Steps + "1") && Shown(Steps + "Character"));
 		Assert.Equal("W1", tutorial.GetComponent<Animator>().CurrentState);
 
 		tutorial.NextPage(2);
-		Assert.True(Shown("1"));
+		Assert.True(Shown(Steps + "1"));
 		tutorial.NextPage(1);
-		Assert.True(Shown("2") && !Shown("1"));
+		Assert.True(Shown(Steps + "2") && !Shown(Steps + "1"));
 		Assert.Equal(2, Settings.Data.TutorialStep);
 		tutorial.NextPage(2);
 		Assert.Equal(-10000f, GameObject.Find("Canvas/Tutorial/Character").GetComponent<RectTransform>().anchoredPosition.x);
 
 		tutorial.Skip();
 		Assert.Equal(0, Settings.Data.TutorialStep);
-		Assert.False(Shown("3") || Shown("Character"));
+		Assert.False(Shown(Steps + "3") || Shown(Steps + "Character"));
 		tutorial.TutorialButtonClicked();
-		Assert.True(Shown("1"));
+		Assert.True(Shown(Steps + "1"));
 	}
 
 	[Fact]
@@ -95,7 +95,7 @@ public class MenuTests : GameTest
 		Settings.Data.TutorialStep = 0;
 		Settings.Save();
 		var tutorial = Tutorial();
-		Assert.False(Shown("1") || Shown("Character"));
+		Assert.False(Shown(Steps + "1") || Shown(Steps + "Character"));
 
 		GameData.TestSamples = new[] { new TestSample { TestId = 1, TestGroup = EnmFormGroup.Male } };
 		tutorial.TutorialButtonClicked();
@@ -104,6 +104,6 @@ public class MenuTests : GameTest
 		tutorial.NextPage(2);
 		tutorial.NextPage(3);
 		tutorial.NextPage(4);
-		Assert.False(Shown("4") || Shown("Character"));
+		Assert.False(Shown(Steps + "4") || Shown(Steps + "Character"));
 	}
 }

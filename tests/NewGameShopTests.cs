@@ -18,7 +18,6 @@ public class NewGameShopTests : GameTest
 	const BindingFlags Statics = BindingFlags.NonPublic | BindingFlags.Static;
 	const string Shop = "Canvas/Shop/", Random = "Canvas/dlgNewRandom/Box/", Custom = "Canvas/dlgNewCustom/Box/", NotEnough = "GameManager/Canvas/NotEnoughItem/";
 	ShoppingManager Shopping;
-	GameServer.User Me => Server.Users[0];
 	static GameManager GM => GameManager.Instance;
 
 	public NewGameShopTests()
@@ -34,7 +33,6 @@ public class NewGameShopTests : GameTest
 
 	static GameObject Go(string path, params Type[] components) => Engine.Create(path, components);
 	static GameObject Find(string path) => GameObject.Find(path);
-	static string Toast => Text("GameManager/Canvas/Toast/Text").text;
 	long Count(InventoryItemType t) { lock (Server.Sync) return Me.Count(t); }
 
 	/// <summary>The main menu with its tutorial, the new-game buttons and dialogs, and the shop.</summary>
@@ -161,7 +159,7 @@ public class NewGameShopTests : GameTest
 
 		lock (Server.Sync) Me.Offered = null;
 		Click(Random + "Start Button");
-		Until(() => Toast.Contains("امکان شروع دنیای جدید وجود ندارد"));
+		Until(() => ToastText.text.Contains("امکان شروع دنیای جدید وجود ندارد"));
 		Engine.RunFrames(2);
 		Assert.False(GM.LoadingObject.activeSelf);
 		Assert.Equal("MainMenuScene", SceneManager.GetActiveScene().name);
@@ -247,7 +245,7 @@ public class NewGameShopTests : GameTest
 		{
 			Names(first, last);
 			Click(Custom + "Start Button");
-			Assert.StartsWith(toast, Toast);
+			Assert.StartsWith(toast, ToastText.text);
 		}
 
 		lock (Server.Sync) Me.Items[InventoryItemType.LifeElixir] = 1;
@@ -343,7 +341,7 @@ public class NewGameShopTests : GameTest
 			Assert.Equal(("elixir_5", false), (Server.Orders[0].Sku, Server.Orders[0].Done));
 			Assert.StartsWith("Purchase fails", Server.Orders[0].Errors[0]);
 		}
-		Assert.Contains("در خرید خطایی رخ داده", Toast);
+		Assert.Contains("در خرید خطایی رخ داده", ToastText.text);
 		Assert.False(GM.LoadingObject.activeSelf);
 		Assert.Equal(3, Count(InventoryItemType.LifeElixir));
 	}
@@ -358,7 +356,7 @@ public class NewGameShopTests : GameTest
 		});
 		Until(() => MyketIAB.Purchases.Count == 0 && GameData.Inventory.GetValue(InventoryItemType.HealthPack) == 4);
 		lock (Server.Sync) Assert.Equal(("t1", 4L), (Server.Orders[0].Token, Me.Count(InventoryItemType.HealthPack)));
-		Assert.StartsWith("خرید با موفقیت انجام شد", Toast);
+		Assert.StartsWith("خرید با موفقیت انجام شد", ToastText.text);
 		Until(() => { lock (Server.Sync) return Server.Orders[0].Errors.Count == 1; });
 
 		MyketIAB.PurchaseOverride = sku => new MyketPurchase();
@@ -434,11 +432,11 @@ public class NewGameShopTests : GameTest
 		Assert.Equal("", AdsManager.TimeToAds());
 		Adivery.NextShowRewarded = false;
 		Played("zone1", false);
-		Assert.Equal("باید تبلیغ را تا انتها تماشا نمایید.", Toast);
+		Assert.Equal("باید تبلیغ را تا انتها تماشا نمایید.", ToastText.text);
 
 		Adivery.FailNextLoad = true;
 		Played("zone2", false);
-		Assert.Equal("متاسفانه امکان نمایش ویدیو وجود ندارد!", Toast);
+		Assert.Equal("متاسفانه امکان نمایش ویدیو وجود ندارد!", ToastText.text);
 		Assert.Contains(GameAnalyticsSDK.GameAnalytics.Events, e => e.StartsWith("Error:Warning:Adivery:zone2"));
 		Assert.True(AdsManager.CanSeeAds());
 	}
@@ -449,6 +447,6 @@ public class NewGameShopTests : GameTest
 		Scene();
 		Adivery.Silent = true;
 		Played("zone3", false);
-		Assert.Equal("متاسفانه امکان نمایش ویدیو وجود ندارد!", Toast);
+		Assert.Equal("متاسفانه امکان نمایش ویدیو وجود ندارد!", ToastText.text);
 	}
 }

@@ -132,12 +132,12 @@ public class PlacesTests : GameTest
 		w.Age = 15;
 		GameData.world = Server.View(w);
 		terminal.DoImmigrate();
-		Assert.Equal("شما شرایط مهاجرت را ندارید.", Text("GameManager/Canvas/Toast/Text").text);
+		Assert.Equal("شما شرایط مهاجرت را ندارید.", ToastText.text);
 		w.Age = 11;
 		GameData.world = Server.View(w);
 		terminal.ShowTripTab();
 		terminal.DoTrip();
-		Assert.Equal("شما شرایط سفر را ندارید.", Text("GameManager/Canvas/Toast/Text").text);
+		Assert.Equal("شما شرایط سفر را ندارید.", ToastText.text);
 		Engine.RunFrames(5);
 		Assert.DoesNotContain(Server.Received, r => r == "trv" || r == "imgr");
 	}
@@ -260,7 +260,7 @@ public class PlacesTests : GameTest
 		Assert.Equal(new[] { 1e7f, 1e8f, 1e9f, 1e10f }.Select(a => System.Math.Floor(a / p).ToString("N0")), Texts("Buy/Buy{0}/Quantity"));
 
 		details.BuyButtonClicked(1);
-		Assert.Equal("شما به اندازه کافی پول برای خرید راز ارز ندارید.", Text("GameManager/Canvas/Toast/Text").text);
+		Assert.Equal("شما به اندازه کافی پول برای خرید راز ارز ندارید.", ToastText.text);
 		w.Money = 50000000;
 		GameData.world = Server.View(w);
 		details.BuyButtonClicked(1);

@@ -14,15 +14,7 @@ public class StartTests : GameTest
 {
 	const string Dialog = "Canvas/ALDialog(Clone)/";
 
-	static void Boot()
-	{
-		Scenes.Hook();
-		SceneManager.Load("LoadingScene");
-	}
-
 	static void Shows(string part, string text) => Until(() => Text(Dialog + part)?.text == text);
-
-	static bool MenuShown() => !string.IsNullOrEmpty(Text("Canvas/UserProfile/Username")?.text);
 
 	static T Await<T>(UniTask<T> task)
 	{

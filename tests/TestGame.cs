@@ -42,14 +42,27 @@ public abstract class GameTest : IDisposable
 		Server.Stop();
 	}
 
-	/// <summary>Runs the start-up from the first scene until the main menu shows the user's data.</summary>
-	protected MainMenu StartGame()
+	/// <summary>Loads the first scene, as the player does by opening the game.</summary>
+	protected static void Boot()
 	{
 		Scenes.Hook();
 		SceneManager.Load("LoadingScene");
-		Until(() => !string.IsNullOrEmpty(Text("Canvas/UserProfile/Username")?.text));
+	}
+
+	protected static bool MenuShown() => !string.IsNullOrEmpty(Text("Canvas/UserProfile/Username")?.text);
+
+	/// <summary>Runs the start-up from the first scene until the main menu shows the user's data.</summary>
+	protected MainMenu StartGame()
+	{
+		Boot();
+		Until(MenuShown);
 		return UnityEngine.Object.FindObjectOfType<MainMenu>();
 	}
+
+	/// <summary>The first user that the server knows: the one this device registers.</summary>
+	protected GameServer.User Me => Server.Users[0];
+
+	protected static RTLTextMeshPro ToastText => Text("GameManager/Canvas/Toast/Text");
 
 	protected static void Until(Func<bool> condition, double seconds = 20) => Assert.True(Engine.RunUntil(condition, seconds), "timed out");
 
