@@ -32,7 +32,7 @@ public class ALDialog : MonoBehaviour
 		_PrimaryAction = PrimaryAction;
 		_SecondaryAction = SecondaryAction;
 		_Icon = Icon;
-		_panel = Instantiate(Resources.Load("ALDialog\\ALDialog")) as GameObject;
+		_panel = Instantiate(Resources.Load("ALDialog/ALDialog")) as GameObject;
 		_panel.transform.SetParent(gameObject.transform, false);
 		DrawDialog();
 
@@ -66,7 +66,7 @@ public class ALDialog : MonoBehaviour
 	{
 		// The icon name picks a sprite from the ALDialog Resources folder, so the default "error"
 		// loads the sprite named error there.
-		_panel.transform.Find("TextBackground").transform.Find("Icon").GetComponent<Image>().sprite = Resources.Load<Sprite>("ALDialog\\" + _Icon);
+		_panel.transform.Find("TextBackground").transform.Find("Icon").GetComponent<Image>().sprite = Resources.Load<Sprite>("ALDialog/" + _Icon);
 	}
 
 	private void DrawDialog_Actions()

@@ -97,7 +97,7 @@ public static class AdsManager
 	{
 		Debug.LogWarning("Adivery: Open Zone - " + zoneId);
 		GameManager.Instance.ShowLoading();
-		GameAnalytics.NewAdEvent(GAAdAction.Show, GAAdType.RewardedVideo, "Adivery", curAdsZone, 1);
+		GameAnalytics.NewAdEvent(GAAdAction.Show, GAAdType.RewardedVideo, "Adivery", zoneId, 1);
 		if (!Adivery.IsLoaded(zoneId))
 		{
 			if (LoadedZones.ContainsKey(zoneId))

@@ -22,9 +22,9 @@ public class AgeAnim : MonoBehaviour
         {
             Age = gameObject.GetComponentInChildren<RTLTextMeshPro>();
             rt = gameObject.transform as RectTransform;
+            x1 = rt.localPosition.x;
         }
         nAnimStage = AnimStage.Hidden;
-        x1 = rt.localPosition.x;
         Debug.LogWarning(x1);
         x0 = x1 + rt.sizeDelta.x;
         rt.localPosition = new Vector2(x0, rt.localPosition.y);

@@ -23,6 +23,7 @@ public class AllItems : MonoBehaviour
     }
     private void SetCurrentSymbols(ref Transform conent)
     {
+        if (GameData.Stocks == null) return;
         for (var i = 0; i < GameData.Stocks.Length; i++)
         {
             var symbol = gameObject.GetChild($"Scroll View/Viewport/Content/{GameData.Stocks[i].Id}");

@@ -193,5 +193,6 @@ public class BuildingInteractions : MonoBehaviour
         btnHospital.onClick.RemoveAllListeners();
         btnStore.onClick.RemoveAllListeners();
         btnTrade.onClick.RemoveAllListeners();
+        btnHome = null;
     }
 }

@@ -75,7 +75,7 @@ public class Dialog_New_Random : MonoBehaviour
         }
         GameManager.Instance.ShowLoading();
 
-        var ch = Characters[_Selected_Item - 1];
+        var ch = Characters[Selection - 1];
 
         API_Response<ApiGenerateWorldResponse> apires = await Game.Generate_World(ch.First_Name, ch.Last_Name, ch.Gender, ch.City_ID, ch.Avatar_ID, ch.Race_ID, false);
         if (!apires.Success)

@@ -125,7 +125,7 @@ public class DiariesNotification : MonoBehaviour
         {
             return "";
         }
-        if (lastDiary.Length > 2 && result.EndsWith(lastDiary, StringComparison.InvariantCulture) )
+        if (lastDiary.Length > 2 && result.TrimEnd('\n').EndsWith(lastDiary, StringComparison.InvariantCulture) )
         {
             return "";
         }

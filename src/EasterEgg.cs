@@ -31,6 +31,7 @@ public class EasterEgg : MonoBehaviour
         Debug.Log("Success: " + res.Success);
         await GameManager.Instance.ReloadUserData();
         GameManager.Instance.HideLoading();
+        if (!res.Success) return;
 
         await UniTask.NextFrame();
 
@@ -52,9 +53,10 @@ public class EasterEgg : MonoBehaviour
             return;
         }
         GameManager.Instance.ShowLoading();
-        await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.Item2);
+        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.Item2);
         await GameManager.Instance.ReloadUserData();
         GameManager.Instance.HideLoading();
+        if (!res.Success) return;
 
         await UniTask.NextFrame();
 

@@ -195,10 +195,10 @@ public class Popup : MonoBehaviour
                                 item.GetChild("Title").GetComponent<RTLTextMeshPro>().text = notification.PersonProgressTitles[i-1];
                                 item.GetChild("ProgressBar/Fill").GetComponent<Image>().fillAmount = notification.PersonProgressValues[i-1]/100f;
                                 item.GetChild("ProgressBar/Fill").GetComponent<Image>().color = GetProgressColor(notification.PersonProgressValues[i-1]);
-
-                                SetIcon(notification.Avatar);
                             }
                         }
+
+                        SetIcon(notification.Avatar);
                     } else {
                         // Icon instead of Person
                         Extensions.GetChild(go, "PersonInfo").SetActive(false);

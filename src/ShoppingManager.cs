@@ -85,6 +85,7 @@ public class ShoppingManager : MonoBehaviour
         int StoreItemsCount = 0;
 
         var obj = Content.GetChild(0).gameObject;
+        obj.SetActive(true);
 
         for (int i = 0; i < GameData.StoreItems.Length; i++)
         {
@@ -162,6 +163,7 @@ public class ShoppingManager : MonoBehaviour
         int StoreItemsCount = 0;
 
         var obj = Content.GetChild(0).gameObject;
+        obj.SetActive(true);
 
         for (int i = 0; i < GameData.StoreItems.Length; i++)
         {
@@ -246,6 +248,7 @@ public class ShoppingManager : MonoBehaviour
         rtElixir = rtHealth = rtHappiness = rtLook = rtSmartness = rtGoldbar = null;
 
         var obj = Content.GetChild(0).gameObject;
+        obj.SetActive(true);
 
         for (int i = 0; i < GameData.StoreItems.Length; i++)
         {

@@ -108,6 +108,7 @@ public static class ShoppingMyKet {
         GameManager.Shopping.PromotionSuccess = false;
         NextStep = ShoppingStep.Closed;
         MyketIAB.unbindService();
+        GameManager.Instance.HideLoading();
     }
     private static void QueryFails(string err)
     {
@@ -254,8 +255,9 @@ public static class ShoppingMyKet {
         if (NextStep != ShoppingStep.Closed)
             return;
 
-        // A call made while NextStep is not Closed returns before this point, so the overlay is
-        // shown once per started flow.
+        // A call made while NextStep is not Closed returns before this point, and the step leaves
+        // Closed before the server is awaited, so the overlay is shown once per started flow.
+        NextStep = ShoppingStep.OnGoingPurchase;
         GameManager.Instance.ShowLoading();
 
         Debug.Log("Purchasing " + SKU + " from MyKet...");

@@ -136,7 +136,7 @@ public class SymbolDetails : MonoBehaviour
         s3Qty.text = stock3 <= stock2 || stock3 <= 0 ? "" : $"{stock3:N0}";
         s4Qty.text = stock4 <= stock3 || stock4 <= 0 ? "" : $"{stock4:N0}";
 
-        btnS1.interactable = stock1 >= 0;
+        btnS1.interactable = stock1 > 0;
         btnS2.interactable = stock2 > stock1 && stock2 > 0;
         btnS3.interactable = stock3 > stock2 && stock3 > 0;
         btnS4.interactable = stock4 > stock3 && stock4 > 0;

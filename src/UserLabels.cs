@@ -44,6 +44,7 @@ public class UserLabels : MonoBehaviour
 
     private async void Update()
     {
+        if (GameData.world == null) return;
         if (this.money != GameData.world.Money)
         {
             MoneyAnimator.Play(this.money < GameData.world.Money ? "Increase" : "Decrease");

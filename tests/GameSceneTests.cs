@@ -12,7 +12,7 @@ public class GameSceneTests : GameSceneTest
 	[Fact]
 	public void J26_AgeAYear_UpdatesWorldLabelsBarsBannerAndDiary()
 	{
-		Play(Bars, w => w.Smartness = 10);
+		Play(Bars, w => { w.Smartness = 10; w.Diary[0] += "\n"; });
 		var age = Go("Canvas/Upper Bar/Age").transform;
 		Until(() => Text("Canvas/Upper Bar/Health/Percent").text == "80%" && age.localPosition.x == 0);
 		Assert.Equal("صفر سالگی", Text("Canvas/Upper Bar/Age/Title").text);
@@ -26,6 +26,9 @@ public class GameSceneTests : GameSceneTest
 		Engine.Frame();
 		Assert.True(smart.color.r != red && smart.color.g == 0, "a low stat blinks red");
 		Until(() => age.localPosition.x > 0);
+		age.gameObject.SetActive(false);
+		age.gameObject.SetActive(true);
+		Until(() => Go("Canvas/Notifications") == null);
 
 		OnServer(w => w.Owner.Items[InventoryItemType.LifeElixir] = 9);
 		Click("Canvas/Bottom Bar/AgeButton");
@@ -62,6 +65,7 @@ public class GameSceneTests : GameSceneTest
 		Assert.False(Open("Prison"));
 
 		Assert.Equal(1, Settings.Data.TutorialStep);
+		Hidden(Go("Canvas/Mask/Game/Buildings")).SetActive(true);
 		Click("Canvas/Mask/Game/Buildings/Home");
 		Assert.Equal("خانه", Text("Canvas/Buildings/TitleArea/Title").text);
 		Assert.Equal(0, Settings.Data.TutorialStep);

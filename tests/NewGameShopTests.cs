@@ -290,11 +290,23 @@ public class NewGameShopTests : GameTest
 		Assert.Equal("بسته بزرگ", Txt1(big, "TitlePart/TextShadow"));
 		Assert.True(!On(big, "Bottom/BeforeDiscountPrice") && On(big, "Numbers/Look") && On(big, "Numbers/Smartness"));
 
+		lock (Server.Sync) Server.OfferEnds["offer_week"] = DateTime.UtcNow;
+		Reload();
+		Shopping.ShowShoppingDialog(3);
+		Engine.Frame();
+		Assert.False(Content(3).GetChild(0).gameObject.activeSelf);
+		lock (Server.Sync)
+		{
+			Server.OfferEnds["offer_week"] = Server.OfferEnds["offer_day"] = DateTime.UtcNow.AddDays(1);
+			Server.StoreItems.Add(new ClientStoreItem { SKU = "offer_day", Title = "پیشنهاد روز", Price = 9000, DisplayOrder = 1, Inventory = new[] { (InventoryItemType.HealthPack, 1) } });
+		}
+		Reload();
 		Shopping.ShowShoppingDialog(3);
 		Engine.Frame();
 		var offer = Content(3);
-		Assert.Equal(1, offer.childCount);
-		Assert.Equal("پیشنهاد ویژه", Txt1(offer.GetChild(0), "TitlePart/Text"));
+		Assert.Equal(2, offer.childCount);
+		Assert.True(offer.GetChild(0).gameObject.activeSelf && offer.GetChild(1).gameObject.activeSelf);
+		Assert.Equal(("پیشنهاد ویژه", "پیشنهاد روز"), (Txt1(offer.GetChild(0), "TitlePart/Text"), Txt1(offer.GetChild(1), "TitlePart/Text")));
 		Assert.True(On(offer.GetChild(0), "Numbers/GoldBar") && On(offer.GetChild(0), "Numbers/Elixir") && !On(offer.GetChild(0), "Numbers/Health"));
 		Assert.Equal("10", Txt1(offer.GetChild(0), "Numbers/Elixir/Holder/Value"));
 
@@ -334,6 +346,7 @@ public class NewGameShopTests : GameTest
 	{
 		Scene();
 		Buy(2, 0);
+		Content(2).GetChild(0).GetComponent<Button>().onClick.Invoke();
 		Until(() => { lock (Server.Sync) return Server.Orders.Count == 1 && Server.Orders[0].Errors.Count == 1; });
 		Engine.RunFrames(3);
 		lock (Server.Sync)
@@ -369,6 +382,14 @@ public class NewGameShopTests : GameTest
 		Assert.Equal(7, Count(InventoryItemType.HealthPack));
 		Assert.Equal("7", Text(Shop + "Inventory/Item4/Value").text);
 		lock (Server.Sync) Assert.Equal(new[] { "Success" }, Server.Orders[0].Errors);
+
+		// The store no longer holds the purchase when the game consumes it.
+		MyketIAB.PurchaseOverride = sku => { var bought = new MyketPurchase(); Engine.Post(() => MyketIAB.Purchases.Remove(bought)); return bought; };
+		Buy(2, 1);
+		Until(() => { lock (Server.Sync) return Server.Orders.Count == 3 && Server.Orders[2].Errors.Count == 1; });
+		Until(() => !GM.LoadingObject.activeSelf);
+		lock (Server.Sync) Assert.StartsWith("Consume fails", Server.Orders[2].Errors[0]);
+		Assert.Contains("در خرید خطایی رخ داده", ToastText.text);
 	}
 
 	[Fact]
