@@ -237,12 +237,12 @@ public class LoadingScene : MonoBehaviour
 			await Show_Maintenance_Dialog(serverInfo.Response.MaintenanceMessage);
 			return false;
 		}
-		if (serverInfo.Response.MinimumWorkingVersion > 1)
+		if (serverInfo.Response.MinimumWorkingVersion > CONFIGS.APP_VERSION)
         {
 			if (!(await Show_Update_Dialog(true)))
 				return false;
 		}
-		if (serverInfo.Response.AvailableVersion > 1)
+		if (serverInfo.Response.AvailableVersion > CONFIGS.APP_VERSION)
 		{
 			if (!(await Show_Update_Dialog(false)))
 				return false;

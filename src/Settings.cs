@@ -67,9 +67,9 @@ public static class Settings
         sampleData.TutorialStep = 1;
         sampleData.TutorialCharacter = UnityEngine.Random.Range(0, 2);
 
-        sampleData.Hints = new string[1]
+        sampleData.Hints = new string[]
         {
-            "درصورت کند بودن بازی، لطفا از عملکرد اینترنت دستگاه خود اطمینان حاصل فرمایید."
+            CONFIGS.DEFAULT_HINT_TEXT
         };
 
         sampleData.ShowedRateUsDialog = false;

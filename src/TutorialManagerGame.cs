@@ -25,7 +25,7 @@ public class TutorialManagerGame : MonoBehaviour
 
         gameObject.GetChild(tutorialState.ToString()).SetActive(true);
         gameObject.GetChild("Character").SetActive(true);
-        var male = GameData.GetTestGroup() == 0;
+        var male = GameData.GetTestGroup() == EnmFormGroup.Male;
         switch (tutorialState)
         {
             case 5:

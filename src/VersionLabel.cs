@@ -7,7 +7,7 @@ public class VersionLabel : MonoBehaviour
     void Start()
     {
         TMP_Text label = this.gameObject.GetComponent<TMP_Text>();
-        label.text = "نسخه " + 1.ToString() +" رویش";
+        label.text = "نسخه " + CONFIGS.APP_VERSION.ToString() + " " + CONFIGS.APP_VERSION_NAME;
         
     }
 

@@ -157,12 +157,12 @@ namespace API
 			};
 		}
 
-		private static async UniTask<(int, byte[])> Send_Request_With_Retry<Tin>(string url, Tin payload, bool auth, int attempts = 4) {
+		private static async UniTask<(int, byte[])> Send_Request_With_Retry<Tin>(string url, Tin payload, bool auth, int attempts = CONFIGS.RETRY_ATTEMPTS_FOR_API_CALLSS) {
 			using (UnityWebRequest req = payload == null ? new UnityWebRequest(GetBaseUrl() + url, "POST") : UnityWebRequest.Put(GetBaseUrl() + url, MessagePackSerializer.Serialize(payload, msgOptions))) {
 				try {
 					req.method = "POST";
 					req.SetRequestHeader("Content-type", "application/json");
-					req.timeout = 15;
+					req.timeout = CONFIGS.TIMEOUT_FOR_API_CALLS_IN_SECONDS;
 					req.SetRequestHeader("AID", 1.ToString()); //AID Field is the app ID.
 					req.SetRequestHeader("CID", Settings.Data.Device_UID); //CID Field is the device ID.
 
@@ -213,7 +213,7 @@ namespace API
 
 		private static async UniTask<bool> Is_Page_Ok(string url) {
 			using(UnityWebRequest req = UnityWebRequest.Get(url)) {
-				req.timeout = 15;
+				req.timeout = CONFIGS.TIMEOUT_FOR_PING_IN_SECONDS;
 				try {
 					await req.SendWebRequest();
 
