@@ -19,7 +19,7 @@ public class AgeButton : MonoBehaviour
         if (!res.Success) {
             return;
         }
-            GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "AGE", GameData.Current_World_ID, (int)GameData.world.Age);
+            GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "AGE", GameData.Current_World_ID, GameData.world.Age);
             GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, GameData.world.Age + 1);
             PlayFadeing();
             GameData.world = res.Response.World;

@@ -5,9 +5,9 @@ using UnityEngine.UI;
 
 public static class BuildingInfo
 {
-    static Color colGreen = new Color(1 * 0.004449993f, 1 * 0.9433962f, 1 * 0.1728062f, 1.0f);
-    static Color colYellow = new Color(1 * 1, 1 * 0.9433962f, 1 * 0.1728062f, 1.0f);
-    static Color colRedLight = new Color(1 * 1f, 1 * 0, 1 * 0, 1.0f);
+    static Color colGreen = new Color(0.004449993f, 0.9433962f, 0.1728062f, 1.0f);
+    static Color colYellow = new Color(1f, 0.9433962f, 0.1728062f, 1.0f);
+    static Color colRedLight = new Color(1f, 0f, 0f, 1.0f);
 
     public static void SetInfo(Transform infoArea, API.Building building, int pageNo)
     {

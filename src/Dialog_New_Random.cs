@@ -108,7 +108,7 @@ public class Dialog_New_Random : MonoBehaviour
         }
 
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("RANDOM_GAME_START:" + GameData.Current_World_ID);
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, (int)GameData.world.Age);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, GameData.world.Age);
 
         SceneAsyncOP.allowSceneActivation = true;
         GameManager.Instance.HideLoading();

@@ -61,7 +61,7 @@ public class DiariesNotification : MonoBehaviour
 
     private GameObject GetGO()
     {
-        GameObject[] Objects = Resources.FindObjectsOfTypeAll<GameObject>() as GameObject[];
+        GameObject[] Objects = Resources.FindObjectsOfTypeAll<GameObject>();
         GameObject result = null;
         foreach (GameObject x in Objects)
         {

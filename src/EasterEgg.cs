@@ -22,7 +22,7 @@ public class EasterEgg : MonoBehaviour
         allObjs.FirstOrDefault(x => x.name == "Particles").SetActive(true);
 
         currentActionIndex = actionIndex;
-        currentReward = (InventoryItemType)(short)iParam;
+        currentReward = (InventoryItemType)iParam;
     }
 
     public async void GetRewardClicked() {

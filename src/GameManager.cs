@@ -237,7 +237,7 @@ public class GameManager : MonoBehaviour {
         }
         else if (width > 2000)
         {
-            width = (int)2000;
+            width = 2000;
         }
 
         objToast.GetComponent<RectTransform>().sizeDelta = new Vector2(width, objToast.GetComponent<RectTransform>().sizeDelta.y);

@@ -11,7 +11,7 @@ public class GameOver : MonoBehaviour
     private GameObject GameOverObject;
     void OnEnable()
     {
-        GameOverObject = gameObject.GetChild("Gameover").gameObject;
+        GameOverObject = gameObject.GetChild("Gameover");
         this.btnMainMenu = GameOverObject.transform.Find("MainMenuButton").GetComponent<Button>();
         this.btnMainMenu.onClick.AddListener(BackToMainMenu);
     }

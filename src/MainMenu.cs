@@ -130,7 +130,7 @@ public class MainMenu : MonoBehaviour
         GameManager.Instance.HideLoading();
 
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("CONTINUE:" + GameData.Current_World_ID);
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, (int)GameData.world.Age);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, GameData.world.Age);
     }
 
     async void pauseGame()

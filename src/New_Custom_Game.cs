@@ -242,7 +242,7 @@ public class New_Custom_Game : MonoBehaviour
         sceneLoad.allowSceneActivation = true;
 
         GameAnalytics.NewDesignEvent("NEW_CUSTOM_GAME:" + GameData.Current_World_ID);
-        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, (int)GameData.world.Age);
+        GameAnalytics.NewProgressionEvent(GAProgressionStatus.Start, "AGE", GameData.Current_World_ID, GameData.world.Age);
 
         GameManager.Instance.HideLoading();
     }

@@ -181,7 +181,7 @@ public class Popup : MonoBehaviour
                     if (notification.PersonInfoText != null){ // Just for NotificationLayout to be TwoRowThreeColumnsMax or TwoRowThreeColumnsMaxLastCancel                    
                         Extensions.GetChild(go, "PersonInfo").SetActive(true);
 
-                        ((RectTransform)go.GetChild("PersonInfo/Text").transform).GetComponent<RTLTextMeshPro>().text 
+                        go.GetChild("PersonInfo/Text").GetComponent<RTLTextMeshPro>().text 
                             = notification.PersonInfoText;
 
                         for (int i = 1; i <= 3; i++)
