@@ -248,14 +248,14 @@ public class BuildingViewer : MonoBehaviour
         {
             newIcon.GetChild("CostIncome").SetActive(true);
             newIcon.GetChild("CostIncome").GetComponent<Image>().sprite = CostTagImage;
-            newIcon.GetChild("CostIncome/Value").GetComponent<RTLTextMeshPro>().text = Extensions.AsMoneyString(icon.RequiredMoney);
+            newIcon.GetChild("CostIncome/Value").GetComponent<RTLTextMeshPro>().text = icon.RequiredMoney.AsMoneyString();
         }
 
         if (icon.RequiredMoney <= -1)
         {
             newIcon.GetChild("CostIncome").SetActive(true);
             newIcon.GetChild("CostIncome").GetComponent<Image>().sprite = IncomeTagImage;
-            newIcon.GetChild("CostIncome/Value").GetComponent<RTLTextMeshPro>().text = Extensions.AsMoneyString(-icon.RequiredMoney);
+            newIcon.GetChild("CostIncome/Value").GetComponent<RTLTextMeshPro>().text = (-icon.RequiredMoney).AsMoneyString();
         }
 
         newIcon.GetChild("Dead").SetActive(icon.Special == 1);

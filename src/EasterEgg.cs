@@ -49,11 +49,11 @@ public class EasterEgg : MonoBehaviour
             return;
         }
         var r = await AdsManager.PlayRewarded("YOUR_REWARDED_ZONE_ID");
-        if (!r.Item1) {
+        if (!r.success) {
             return;
         }
         GameManager.Instance.ShowLoading();
-        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.Item2);
+        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.zoneId);
         await GameManager.Instance.ReloadUserData();
         GameManager.Instance.HideLoading();
         if (!res.Success) return;

@@ -152,7 +152,7 @@ public class LoadingScene : MonoBehaviour
 	async void Show_Settings_Error()
     {
 		ALDialog Show_SLDialogr= _canvas.AddComponent<ALDialog>();
-		var result = await Show_SLDialogr.Show("متاسفانه امکان ذخیره اطلاعات روی گوشی شما مقدور نمی‌باشد.", "خطا", DialogAction.Exit, "error");
+		await Show_SLDialogr.Show("متاسفانه امکان ذخیره اطلاعات روی گوشی شما مقدور نمی‌باشد.", "خطا", DialogAction.Exit, "error");
 		Application.Quit();
 	}
 
@@ -260,7 +260,7 @@ public class LoadingScene : MonoBehaviour
 		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
 		if (info_Url == null)
         {
-			var result = await addComponent.Show(info_Message, "", DialogAction.New("خوندم", BrinoviaColor.Green), "info");
+			await addComponent.Show(info_Message, "", DialogAction.New("خوندم", BrinoviaColor.Green), "info");
 			return;
 		}
 		if ( (await addComponent.Show(info_Message, "", DialogAction.New("توضیحات بیشتر", BrinoviaColor.Green), "info", DialogAction.New("خوندم", BrinoviaColor.Red))) == DialogResult.Primary_Action)
@@ -274,7 +274,7 @@ public class LoadingScene : MonoBehaviour
 		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
 		if (Force_Update)
 		{
-			DialogResult dialogResult = await addComponent.Show("متاسفانه نسخه بازی شما قدیمی شده و نیاز فوری به بروزرسانی داره!", "خطای عدم بروزرسانی", DialogAction.New("دریایفت بروزرسانی", BrinoviaColor.Green), "error");
+			await addComponent.Show("متاسفانه نسخه بازی شما قدیمی شده و نیاز فوری به بروزرسانی داره!", "خطای عدم بروزرسانی", DialogAction.New("دریایفت بروزرسانی", BrinoviaColor.Green), "error");
 			Application.OpenURL(Get_Update_Url());
 			Application.Quit();
 			return false;
@@ -296,7 +296,7 @@ public class LoadingScene : MonoBehaviour
 	async UniTask Show_Maintenance_Dialog(string Message)
     {
 		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
-		var result = await addComponent.Show(Message, "", DialogAction.Exit, "info");
+		await addComponent.Show(Message, "", DialogAction.Exit, "info");
 		Application.Quit();
 	}
 

@@ -36,10 +36,10 @@ public class NotEnoughMoney : MonoBehaviour
 
         GameManager.Instance.ShowLoading();
 
-        var response = await API.Game.AdsVideoReward(validationId: token,
-                                                     item: null,
-                                                     worldId: GameData.Current_World_ID,
-                                                     money: currentValue);
+        await API.Game.AdsVideoReward(validationId: token,
+                                      item: null,
+                                      worldId: GameData.Current_World_ID,
+                                      money: currentValue);
         GameData.world.Money += currentValue;
 
         await GameManager.Instance.ReloadUserData();

@@ -14,7 +14,7 @@ public class PersonInfoDialog : MonoBehaviour
         rtl.text = "سن: " + GameData.world.Age.ToString() + "سال\r\n" +
                                     "زاده: " + GameData.world.BirthCityName + "\r\n" +
                                     "ساکن: " + GameData.world.CurrentCityName + "\r\n" +
-                                    "مجموع دارایی‌ها: " + Extensions.AsMoneyString(GameData.world.Wealth) + GetAchivements(); ;
+                                    "مجموع دارایی‌ها: " + GameData.world.Wealth.AsMoneyString() + GetAchivements();
 
         gameObject.GetChild("Border/Fullname").GetComponent<RTLTextMeshPro>().text = gameObject.GetChild("Border/Fullname/Inner").GetComponent<RTLTextMeshPro>().text = GameData.world.Fullname;
         Image avatar = gameObject.GetChild("Border/Avatar").GetComponent<Image>();

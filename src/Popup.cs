@@ -179,7 +179,7 @@ public class Popup : MonoBehaviour
                     SetLayout(notification.Layout, notification.Options.Length);
 
                     if (notification.PersonInfoText != null){ // Just for NotificationLayout to be TwoRowThreeColumnsMax or TwoRowThreeColumnsMaxLastCancel                    
-                        Extensions.GetChild(go, "PersonInfo").SetActive(true);
+                        go.GetChild("PersonInfo").SetActive(true);
 
                         go.GetChild("PersonInfo/Text").GetComponent<RTLTextMeshPro>().text 
                             = notification.PersonInfoText;
@@ -201,7 +201,7 @@ public class Popup : MonoBehaviour
                         SetIcon(notification.Avatar);
                     } else {
                         // Icon instead of Person
-                        Extensions.GetChild(go, "PersonInfo").SetActive(false);
+                        go.GetChild("PersonInfo").SetActive(false);
                         SetIcon(notification.Icon);
                     }
 
@@ -222,13 +222,13 @@ public class Popup : MonoBehaviour
 
     async void SetIcon(string icon) {
         if (icon == null || icon.Length < 1) {
-            Extensions.GetChild(go, "TextArea/Icon").SetActive(false);
+            go.GetChild("TextArea/Icon").SetActive(false);
             return;
         } else {
-            Extensions.GetChild(go, "TextArea/Icon").SetActive(true);
+            go.GetChild("TextArea/Icon").SetActive(true);
         }
 
-        imgIcon = Extensions.GetChild(go, "TextArea/Icon").GetComponent<Image>();
+        imgIcon = go.GetChild("TextArea/Icon").GetComponent<Image>();
         imgIcon.sprite = await API.Base.Load_Resource(icon);
     }
 

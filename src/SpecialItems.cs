@@ -139,7 +139,7 @@ public class SpecialItems : MonoBehaviour
     }
     public async void QuarterClicked()
     {
-        if (Extensions.GetValue(GameData.Inventory, GetInventoryItemType()) < 1)
+        if (GameData.Inventory.GetValue(GetInventoryItemType()) < 1)
         {
             GameManager.Instance.ShowNotEnoughDialog(GetInventoryItemType(), true);
             return;
@@ -169,7 +169,7 @@ public class SpecialItems : MonoBehaviour
 
     public async void FullClicked()
     {
-        if (Extensions.GetValue(GameData.Inventory, GetInventoryItemType()) < 3)
+        if (GameData.Inventory.GetValue(GetInventoryItemType()) < 3)
         {
             GameManager.Instance.ShowNotEnoughDialog(GetInventoryItemType(), false);
             return;
@@ -199,7 +199,7 @@ public class SpecialItems : MonoBehaviour
 
     public async void BronzeClicked()
     {
-        if (Extensions.GetValue(GameData.Inventory, API.InventoryItemType.MoneyPack1) < 1)
+        if (GameData.Inventory.GetValue(API.InventoryItemType.MoneyPack1) < 1)
         {
             GameManager.Instance.ShowNotEnoughDialog(API.InventoryItemType.MoneyPack1, true);
             return;
@@ -224,7 +224,7 @@ public class SpecialItems : MonoBehaviour
 
     public async void SilverCliecked()
     {
-        if (Extensions.GetValue(GameData.Inventory, API.InventoryItemType.MoneyPack2) < 1)
+        if (GameData.Inventory.GetValue(API.InventoryItemType.MoneyPack2) < 1)
         {
             GameManager.Instance.ShowNotEnoughDialog(API.InventoryItemType.MoneyPack2, false);
             return;
@@ -250,7 +250,7 @@ public class SpecialItems : MonoBehaviour
 
     public async void GoldClicked()
     {
-        if (Extensions.GetValue(GameData.Inventory, API.InventoryItemType.MoneyPack3) < 1)
+        if (GameData.Inventory.GetValue(API.InventoryItemType.MoneyPack3) < 1)
         {
             GameManager.Instance.ShowNotEnoughDialog(API.InventoryItemType.MoneyPack3, false);
             return;

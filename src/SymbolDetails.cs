@@ -33,8 +33,8 @@ public class SymbolDetails : MonoBehaviour
     private Button btnB4;
     private void Start()
     {
-        txtPrice = gameObject.GetChild($"ChartArea/LastPrice").GetComponent<RTLTextMeshPro>();
-        priceArrow = gameObject.GetChild($"ChartArea/Arrow").GetComponent<Image>();
+        txtPrice = gameObject.GetChild("ChartArea/LastPrice").GetComponent<RTLTextMeshPro>();
+        priceArrow = gameObject.GetChild("ChartArea/Arrow").GetComponent<Image>();
         
         btnS1 = gameObject.GetChild("Sell/Sell1").GetComponent<Button>();
         btnS2 = gameObject.GetChild("Sell/Sell2").GetComponent<Button>();
@@ -88,7 +88,7 @@ public class SymbolDetails : MonoBehaviour
             {
                 format = "N4";
             }
-            txtPrice.text = $"{price.ToString(format)}";
+            txtPrice.text = price.ToString(format);
             txtPrice.color = priceArrow.color = color;
             priceArrow.rectTransform.rotation = new Quaternion(0f, 0f, rotation, priceArrow.rectTransform.rotation.w);
             TradeCenter.Instance.GetCurrentSymbolTitle();
@@ -164,7 +164,7 @@ public class SymbolDetails : MonoBehaviour
         if (no == 4) qty = stock;
         if (qty <= 0) return;
         var stockId = TradeCenter.Instance.currentStockId;
-        var curPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).Item1;
+        var curPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).price;
         var eventId = TradeCenter.Instance.currentEventId;
         GameManager.Instance.ShowLoading();
         await API.Game.SellStock(GameData.Current_World_ID, stockId, qty, eventId, curPrice);
@@ -174,7 +174,7 @@ public class SymbolDetails : MonoBehaviour
         if (response.Success) GameData.world = response.Response.World;
 
         SetSellButtonQtys();
-        SetSellButtons(TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).Item1);
+        SetSellButtons(TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).price);
         GameManager.Instance.HideLoading();
     }
     public async void BuyButtonClicked(int no)
@@ -194,7 +194,7 @@ public class SymbolDetails : MonoBehaviour
             return;
         }
         var stockId = TradeCenter.Instance.currentStockId;
-        var curPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).Item1;
+        var curPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).price;
         var eventId = TradeCenter.Instance.currentEventId;
         var qty = (long)(amount / curPrice);
         GameManager.Instance.ShowLoading();
@@ -204,7 +204,7 @@ public class SymbolDetails : MonoBehaviour
 
         if (response.Success) GameData.world = response.Response.World;
 
-        var price = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).Item1;
+        var price = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).price;
         {
             SetBuyButtons(price);
             SetSellButtonQtys();

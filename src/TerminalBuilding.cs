@@ -277,8 +277,7 @@ public class TerminalBuilding : MonoBehaviour
     {
         var obj = AnimationObject.gameObject.GetChild("Animation/Image");
         var image = obj.GetComponent<Image>();
-        var s = await API.Base.Load_Resource(travelImage);
-        image.sprite = s;
+        image.sprite = await API.Base.Load_Resource(travelImage);
         AnimationObject.gameObject.GetChild("Animation/Image/Text").GetComponent<RTLTextMeshPro>().text = "خاطره سفر " + cityName;
 
         AnimationObject.Play("TravelAnimation");

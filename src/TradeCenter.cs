@@ -49,14 +49,13 @@ public class TradeCenter : MonoBehaviour
         currentStockId = stockId;
         var symbol = GameData.Stocks.FirstOrDefault(x => x.Id == stockId);
         if (symbol == null) return;
-        TradeChart.curPrice = GetLastPrice(currentStockId).Item1;
+        TradeChart.curPrice = GetLastPrice(currentStockId).price;
         TradeChart.lstPrices.Clear();
         Dialog.GetChild("ShowAll").SetActive(false);
         Dialog.GetChild("BackButton").SetActive(true);
 
         var icon = Dialog.GetChild("ShowItem/Icon").GetComponent<Image>();
-        Sprite sprite = await API.Base.Load_Resource(symbol.Icon);
-            icon.sprite = sprite;
+        icon.sprite = await API.Base.Load_Resource(symbol.Icon);
         Dialog.GetChild("ShowItem/Title").GetComponent<RTLTextMeshPro>().text = symbol.Title;
         Dialog.GetChild("ShowItem").SetActive(true);
 

@@ -16,7 +16,7 @@ public class TradeChart : MonoBehaviour
         if (dt < UPDATE_INTERVAL)
             return;
         dt = 0;
-        var newPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).Item1;
+        var newPrice = TradeCenter.Instance.GetLastPrice(TradeCenter.Instance.currentStockId).price;
         curPrice += (newPrice - curPrice) * 0.3f;
         if (lstPrices.Count >= CHART_POINTS)
             lstPrices.Dequeue();
