@@ -3,7 +3,7 @@ using RTLTMPro;
 
 public class AgeAnim : MonoBehaviour
 {
-    RTLTextMeshPro Age;
+    RTLTextMeshPro ageText;
     RectTransform rt;
     float x0, x1;
     enum AnimStage
@@ -18,9 +18,9 @@ public class AgeAnim : MonoBehaviour
     float tAnimTimer = 0;
     void OnEnable()
     {
-        if (Age == null)
+        if (ageText == null)
         {
-            Age = gameObject.GetComponentInChildren<RTLTextMeshPro>();
+            ageText = gameObject.GetComponentInChildren<RTLTextMeshPro>();
             rt = gameObject.transform as RectTransform;
             x1 = rt.localPosition.x;
         }
@@ -37,7 +37,7 @@ public class AgeAnim : MonoBehaviour
         if (GameData.world != null && GameData.world.Age != age)
         {
             age = GameData.world.Age;
-            Age.text = (age == 0 ? "صفر" : (object)age) + " سالگی";
+            ageText.text = (age == 0 ? "صفر" : (object)age) + " سالگی";
             nAnimStage = AnimStage.Entering;
             tAnimTimer = 0;
             gameObject.GetComponent<AutoTextSize>().Set_Size();

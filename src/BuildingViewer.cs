@@ -452,10 +452,10 @@ public class BuildingViewer : MonoBehaviour
 
             if (item.Building == building && item.PageNo == pageNo)
             {
-                string t2 = item.Group.Trim();
-                if (!r.Contains(t2))
+                string group = item.Group.Trim();
+                if (!r.Contains(group))
                 {
-                    r.Add(t2);
+                    r.Add(group);
                 }
             }
         }

@@ -11,14 +11,14 @@ public class CharacteristicsBar : MonoBehaviour
     private enum Characteristic {
        Health, Happiness, Look, Smartness
     }
-    Characteristic c;
+    Characteristic characteristic;
 
     // Start is called before the first frame update
     void Start()
     {
         bar = transform.Find("Progress Bar/Bar/Fill").GetComponent<Image>();
         text = transform.Find("Percent").GetComponent<RTLTextMeshPro>();
-        c = this.gameObject.name.ToLower() switch
+        characteristic = this.gameObject.name.ToLower() switch
         {
             "health" => Characteristic.Health,
             "happiness" => Characteristic.Happiness,
@@ -83,7 +83,7 @@ public class CharacteristicsBar : MonoBehaviour
     private byte Get_Value()
     {
         byte output = 0;
-        switch (c)
+        switch (characteristic)
         {
             case Characteristic.Health:
                 output = GameData.world.Health;

@@ -301,10 +301,10 @@ public class DiariesNotification : MonoBehaviour
                 cHeight = MAX_HEIGHT;
             }
         }
-        string c_title = aMessage.ToString() + " " + ((showCursor) ? "_" : "<color=#00000000>_</color>");
-        if (!text.text.Equals(c_title))
+        string shownText = aMessage.ToString() + " " + ((showCursor) ? "_" : "<color=#00000000>_</color>");
+        if (!text.text.Equals(shownText))
         {
-            this.text.text = c_title;
+            this.text.text = shownText;
         }
     }
 

@@ -13,11 +13,11 @@ public class EasterEgg : MonoBehaviour
     private static int currentActionIndex = 0;
 
     public static void ShowEasterEggDialog(int iParam, int actionIndex) {
-        var o = GameObject.Find("Canvas/Bottom Bar").transform.parent.gameObject.GetChild("EasterEgg");
-        o.GetChild("ButtonDouble").GetComponent<Button>().interactable = AdsManager.CanSeeAds();
-        o.GetChild("ButtonDouble/Text").GetComponent<RTLTextMeshPro>().text = "دریافت 2 جایزه\r\n<size=80%>با دیدن ویدیو " + AdsManager.TimeToAds() + "</size>";
+        var dialog = GameObject.Find("Canvas/Bottom Bar").transform.parent.gameObject.GetChild("EasterEgg");
+        dialog.GetChild("ButtonDouble").GetComponent<Button>().interactable = AdsManager.CanSeeAds();
+        dialog.GetChild("ButtonDouble/Text").GetComponent<RTLTextMeshPro>().text = "دریافت 2 جایزه\r\n<size=80%>با دیدن ویدیو " + AdsManager.TimeToAds() + "</size>";
 
-        o.SetActive(true);
+        dialog.SetActive(true);
         var allObjs = SceneManager.GetActiveScene().GetRootGameObjects();
         allObjs.FirstOrDefault(x => x.name == "Particles").SetActive(true);
 
@@ -48,12 +48,12 @@ public class EasterEgg : MonoBehaviour
             GameManager.Instance.ShowToast("متاسفانه ویدیو برای نمایش وجود ندارد!");
             return;
         }
-        var r = await AdsManager.PlayRewarded("YOUR_REWARDED_ZONE_ID");
-        if (!r.success) {
+        var adResult = await AdsManager.PlayRewarded("YOUR_REWARDED_ZONE_ID");
+        if (!adResult.success) {
             return;
         }
         GameManager.Instance.ShowLoading();
-        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, r.zoneId);
+        var res = await Game.Do_Server_Action(GameData.Current_World_ID, currentActionIndex, true, adResult.zoneId);
         await GameManager.Instance.ReloadUserData();
         GameManager.Instance.HideLoading();
         if (!res.Success) return;

@@ -15,11 +15,11 @@ public static class Extensions
 	/// <summary>
 	/// Returns the quantity of the first entry with the given type, or 0 when none matches.
 	/// </summary>
-	public static long GetValue(this API.InventoryItem[] x, API.InventoryItemType type)
+	public static long GetValue(this API.InventoryItem[] items, API.InventoryItemType type)
 	{
-		for (var i = 0; i < x.Length; i++)
+		for (var i = 0; i < items.Length; i++)
 		{
-			if (x[i].Type == type) return x[i].Quantity;
+			if (items[i].Type == type) return items[i].Quantity;
 		}
 
 		return 0;
@@ -29,13 +29,13 @@ public static class Extensions
 	{
 		// Backslashes become slashes, and the path is split only when a slash appears after the
 		// first character, so "Canvas/Toast" becomes two segments.
-		var hname = new[] { name.Replace("\\", "/") };
-		if (hname[0].IndexOf("/") > 0)
+		var names = new[] { name.Replace("\\", "/") };
+		if (names[0].IndexOf("/") > 0)
 		{
-			hname = hname[0].Split('/');
+			names = names[0].Split('/');
 		}
 
-		Transform res = GetChildRecursive(go.transform, ref hname);
+		Transform res = GetChildRecursive(go.transform, ref names);
 
 		if (res != null)
 			return res.gameObject;
@@ -43,7 +43,7 @@ public static class Extensions
 		return null;
 	}
 
-	private static Transform GetChildRecursive(Transform t, ref string[] n, int pos = 0)
+	private static Transform GetChildRecursive(Transform t, ref string[] names, int pos = 0)
 	{
 		// Searches every descendant by case-insensitive name, including inactive ones and t
 		// itself. Each later segment is sought at any depth below a match, and the search moves on
@@ -51,15 +51,15 @@ public static class Extensions
 		Transform[] transforms = t.GetComponentsInChildren<Transform>(true);
 		for (int i = 0; i < transforms.Length; i++)
 		{
-			if (transforms[i].name.Equals(n[pos], System.StringComparison.OrdinalIgnoreCase))
+			if (transforms[i].name.Equals(names[pos], System.StringComparison.OrdinalIgnoreCase))
 			{
-				if (pos == n.Length - 1)
+				if (pos == names.Length - 1)
 				{
 					return transforms[i];
 				}
 				else
 				{
-					Transform res = GetChildRecursive(transforms[i], ref n, pos + 1);
+					Transform res = GetChildRecursive(transforms[i], ref names, pos + 1);
 					if (res != null)
 						return res;
 				}

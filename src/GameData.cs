@@ -15,7 +15,7 @@ public static class GameData
     public static string Current_World_ID;
     public static string World_Name = "";
 
-    public static DateTime Last_Fortune_Wheel; //UTC !
+    public static DateTime Next_Fortune_Wheel; //UTC !
     public static DateTime Next_Elxir_Refill;
 
     public static Color Avatar_Background_Color;
@@ -52,7 +52,7 @@ public static class GameData
         World_Name = r.CurrentWorldName;
         Inbox = r.Inbox;
 
-        Last_Fortune_Wheel = DateTime.UtcNow.Add(r.NextFortuneWheel);
+        Next_Fortune_Wheel = DateTime.UtcNow.Add(r.NextFortuneWheel);
         ServerSettings = r.Settings;
 
         Next_Elxir_Refill = DateTime.UtcNow.Add(r.NextElixirRefill);
@@ -102,8 +102,8 @@ public static class GameData
 
     public static Color IntToColor(int v)
     {
-        var x = BitConverter.GetBytes(v);
-        return new Color(x[0] / 255f, x[1] / 255f, x[2] / 255f, x[3] / 255f);
+        var bytes = BitConverter.GetBytes(v);
+        return new Color(bytes[0] / 255f, bytes[1] / 255f, bytes[2] / 255f, bytes[3] / 255f);
     }
 
     public static int ColorToInt(Color c)

@@ -24,20 +24,20 @@ public class Leaderboard : MonoBehaviour
         dlgLeaderboard.transform.Find("Border/BG/UserPlace/Username").GetComponent<RTLTextMeshPro>().text = GameData.Username;
         dlgLeaderboard.transform.Find("Border/BG/UserPlace/Score/Value").GetComponent<RTLTextMeshPro>().text = GameData.Score == 0 ? "-" : GameData.Score.ToString();
 
-        Transform svc = dlgLeaderboard.transform.Find("Border/BG/Scroll View/Viewport/Content");
+        Transform content = dlgLeaderboard.transform.Find("Border/BG/Scroll View/Viewport/Content");
 
         for(int i = 1; i <= 10; i++)
         {
-            Transform go = svc.Find("UP" + i.ToString());
-            go.gameObject.SetActive(GameData.Leaderboard.Length >= i);
+            Transform row = content.Find("UP" + i.ToString());
+            row.gameObject.SetActive(GameData.Leaderboard.Length >= i);
             if (GameData.Leaderboard.Length >= i)
             {
                 var user = GetRow(i);
 
-                go.Find("Avatar/BG").GetComponent<UnityEngine.UI.Image>().color = GameData.IntToColor(user.AvatarColor);
-                go.Find("Avatar/Avatar").GetComponent<UnityEngine.UI.Image>().sprite = await API.Base.Load_Resource(user.Avatar);
-                go.Find("Username").GetComponent<RTLTextMeshPro>().text = user.UserName;
-                go.Find("Score/Value").GetComponent<RTLTextMeshPro>().text = user.Score.ToString();
+                row.Find("Avatar/BG").GetComponent<UnityEngine.UI.Image>().color = GameData.IntToColor(user.AvatarColor);
+                row.Find("Avatar/Avatar").GetComponent<UnityEngine.UI.Image>().sprite = await API.Base.Load_Resource(user.Avatar);
+                row.Find("Username").GetComponent<RTLTextMeshPro>().text = user.UserName;
+                row.Find("Score/Value").GetComponent<RTLTextMeshPro>().text = user.Score.ToString();
             }
         }
 

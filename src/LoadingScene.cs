@@ -151,8 +151,8 @@ public class LoadingScene : MonoBehaviour
 
 	async void Show_Settings_Error()
     {
-		ALDialog Show_SLDialogr= _canvas.AddComponent<ALDialog>();
-		await Show_SLDialogr.Show("متاسفانه امکان ذخیره اطلاعات روی گوشی شما مقدور نمی‌باشد.", "خطا", DialogAction.Exit, "error");
+		ALDialog dialog= _canvas.AddComponent<ALDialog>();
+		await dialog.Show("متاسفانه امکان ذخیره اطلاعات روی گوشی شما مقدور نمی‌باشد.", "خطا", DialogAction.Exit, "error");
 		Application.Quit();
 	}
 
@@ -212,10 +212,10 @@ public class LoadingScene : MonoBehaviour
 
 	private async UniTask<bool> Show_No_Internet_Dialog(bool server=false)
     {
-		ALDialog Show_ALDialogr= _canvas.AddComponent<ALDialog>();
+		ALDialog dialog= _canvas.AddComponent<ALDialog>();
 		string message = server ? "متاسفانه در حال حاضر امکان اتصال به سرور مقدور نمی‌باشد. درصورت اطمینان از اینترنت خود لطفا چند دقیقه دیگر مجددا تلاش نمایید." : "اینترنت شما فعال نمیباشد.";
 		string title = server ? "خطای عدم ارتباط با سرور" : "خطای عدم دسترسی به اینترنت";
-		var result = await Show_ALDialogr.Show(message, title, DialogAction.New("بررسی مجدد", BrinoviaColor.Green), "nowifi", DialogAction.New("خروج", BrinoviaColor.Red));
+		var result = await dialog.Show(message, title, DialogAction.New("بررسی مجدد", BrinoviaColor.Green), "nowifi", DialogAction.New("خروج", BrinoviaColor.Red));
         return result == DialogResult.Primary_Action;
     }
     private async UniTask<bool> Get_Server_Info(int progress)
@@ -257,13 +257,13 @@ public class LoadingScene : MonoBehaviour
 
     private async UniTask Show_Info_Dialog(string info_Message, string info_Url)
     {
-		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
+		ALDialog dialog = _canvas.AddComponent<ALDialog>();
 		if (info_Url == null)
         {
-			await addComponent.Show(info_Message, "", DialogAction.New("خوندم", BrinoviaColor.Green), "info");
+			await dialog.Show(info_Message, "", DialogAction.New("خوندم", BrinoviaColor.Green), "info");
 			return;
 		}
-		if ( (await addComponent.Show(info_Message, "", DialogAction.New("توضیحات بیشتر", BrinoviaColor.Green), "info", DialogAction.New("خوندم", BrinoviaColor.Red))) == DialogResult.Primary_Action)
+		if ( (await dialog.Show(info_Message, "", DialogAction.New("توضیحات بیشتر", BrinoviaColor.Green), "info", DialogAction.New("خوندم", BrinoviaColor.Red))) == DialogResult.Primary_Action)
         {
 			Application.OpenURL(info_Url);
 		}
@@ -271,15 +271,15 @@ public class LoadingScene : MonoBehaviour
 
 	private async UniTask<bool> Show_Update_Dialog(bool Force_Update)
 	{
-		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
+		ALDialog dialog = _canvas.AddComponent<ALDialog>();
 		if (Force_Update)
 		{
-			await addComponent.Show("متاسفانه نسخه بازی شما قدیمی شده و نیاز فوری به بروزرسانی داره!", "خطای عدم بروزرسانی", DialogAction.New("دریایفت بروزرسانی", BrinoviaColor.Green), "error");
+			await dialog.Show("متاسفانه نسخه بازی شما قدیمی شده و نیاز فوری به بروزرسانی داره!", "خطای عدم بروزرسانی", DialogAction.New("دریایفت بروزرسانی", BrinoviaColor.Green), "error");
 			Application.OpenURL(Get_Update_Url());
 			Application.Quit();
 			return false;
 		}
-		if ( (await addComponent.Show("یک نسخه جدید برای بازی با کلی تغییرات خوب اومده!", "بروزرسانی", DialogAction.New("بروزرسانی", BrinoviaColor.Green), "info", DialogAction.New("بعدا", BrinoviaColor.Red))) == DialogResult.Primary_Action)
+		if ( (await dialog.Show("یک نسخه جدید برای بازی با کلی تغییرات خوب اومده!", "بروزرسانی", DialogAction.New("بروزرسانی", BrinoviaColor.Green), "info", DialogAction.New("بعدا", BrinoviaColor.Red))) == DialogResult.Primary_Action)
 		{
 			Application.OpenURL(Get_Update_Url());
 			Application.Quit();
@@ -295,8 +295,8 @@ public class LoadingScene : MonoBehaviour
 
 	async UniTask Show_Maintenance_Dialog(string Message)
     {
-		ALDialog addComponent = _canvas.AddComponent<ALDialog>();
-		await addComponent.Show(Message, "", DialogAction.Exit, "info");
+		ALDialog dialog = _canvas.AddComponent<ALDialog>();
+		await dialog.Show(Message, "", DialogAction.Exit, "info");
 		Application.Quit();
 	}
 

@@ -68,9 +68,9 @@ public class MG1Horse : MonoBehaviour
 
     float dtTemp = 0;
 
-    private void Simulate(float x)
+    private void Simulate(float deltaTime)
     {
-        dtTemp += x;
+        dtTemp += deltaTime;
         if (dtTemp < 10)
             return;
         dtTemp = 0;

@@ -16,10 +16,10 @@ public class MiniGameHorse : MonoBehaviour
 
     private void SetCameraPosition()
     {
-        var r = GetComponent<Camera>().orthographicSize;
-        var x = r * Screen.width / Screen.height;
+        var halfHeight = GetComponent<Camera>().orthographicSize;
+        var halfWidth = halfHeight * Screen.width / Screen.height;
 
-        transform.position = new Vector3(ReferencePoint.position.x + x, ReferencePoint.position.y + r, transform.position.z);
+        transform.position = new Vector3(ReferencePoint.position.x + halfWidth, ReferencePoint.position.y + halfHeight, transform.position.z);
     }
 
     void Update()

@@ -321,9 +321,9 @@ public class Popup : MonoBehaviour
     
     GameObject GetGO(string name = "Popup")
     {
-        GameObject[] ol = Resources.FindObjectsOfTypeAll<GameObject>();
+        GameObject[] allObjects = Resources.FindObjectsOfTypeAll<GameObject>();
 
-        foreach (var item in ol)
+        foreach (var item in allObjects)
             if (item.name.Equals(name, StringComparison.OrdinalIgnoreCase)) // -> IgnoreCase is important
                 if (item) // exists
                     return item;

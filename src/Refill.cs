@@ -44,8 +44,8 @@ public class Refill : MonoBehaviour
         }
         else
         {
-            var d = GameData.Next_Elxir_Refill.ToUniversalTime().Subtract(DateTime.UtcNow);
-            Set(true, d.ToString("hh\\:mm\\:ss"));
+            var timeLeft = GameData.Next_Elxir_Refill.ToUniversalTime().Subtract(DateTime.UtcNow);
+            Set(true, timeLeft.ToString("hh\\:mm\\:ss"));
         }
     }
 
@@ -68,9 +68,9 @@ public class Refill : MonoBehaviour
         GameData.Next_Elxir_Refill = DateTime.UtcNow.Add(TimeSpan.FromMinutes(GameData.ServerSettings.ElixirRefillIntervalMinute));
         GameData.Inventory = res.Response.Inventory;
 
-        var nV = GameData.Inventory.GetValue(API.InventoryItemType.LifeElixir);
+        var elixirCount = GameData.Inventory.GetValue(API.InventoryItemType.LifeElixir);
         transform.Find("Title").GetComponent<RTLTextMeshPro>().text =
-        transform.Find("Title Shadow").GetComponent<RTLTextMeshPro>().text = nV.ToString();
+        transform.Find("Title Shadow").GetComponent<RTLTextMeshPro>().text = elixirCount.ToString();
 
         refilling = false;
     }
@@ -78,7 +78,7 @@ public class Refill : MonoBehaviour
     bool currentState = false;
     string currentText = "";
 
-    private void Set(bool state, string x = "")
+    private void Set(bool state, string text = "")
     {
         if (state != currentState)
         {
@@ -89,11 +89,11 @@ public class Refill : MonoBehaviour
         if (!currentState)
             return;
 
-        if (currentText.Equals(x))
+        if (currentText.Equals(text))
             return;
-        currentText = x;
+        currentText = text;
 
-        Text.text = x;
-        Shadow.text = x;
+        Text.text = text;
+        Shadow.text = text;
     }
 }

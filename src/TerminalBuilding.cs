@@ -139,15 +139,15 @@ public class TerminalBuilding : MonoBehaviour
             //توریستی # با هواپیما
             //عادی بدون خواب # بدون وسیله
             //اقتصادی # با قطار
-            byte tType = GetTravelType();
-            byte tOn = GetTravelCompanion();
+            byte travelType = GetTravelType();
+            byte travelCompanion = GetTravelCompanion();
 
 
             int baseCost = GameData.world.TravelBaseCost;
 
             //نوع سفر
             int Ct;
-            switch (tType)
+            switch (travelType)
             {
                 case 1:
                     Ct = 2;
@@ -163,7 +163,7 @@ public class TerminalBuilding : MonoBehaviour
 
             //نوع مشارکت
             float Co;
-            switch (tOn)
+            switch (travelCompanion)
             {
                 case 1:
                     Co = 2;
