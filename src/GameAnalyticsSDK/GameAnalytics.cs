@@ -71,7 +71,6 @@ namespace GameAnalyticsSDK {
     
     /// <summary>
     /// Interface used to receive ATT status changes.
-    /// Authorization status 3 of the ATT framework.
     /// For more information
     /// https://developer.apple.com/documentation/apptrackingtransparency
     /// </summary>
